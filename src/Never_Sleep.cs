@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Never_Sleep : MonoBehaviour 
+{
+	void Start () 
+	{
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
+	}
+}
