@@ -77,7 +77,7 @@ public class Ad : MonoBehaviour {
 
     private void Interstitial_OnAdClosed_Arcade (object sender, EventArgs e)
     {
-        Camera.main.GetComponent<HideBlackPanel>().HideNow();
+        LM.hideBlackScreen();
 
         interstitial_Arcade = null;
         RequestInterstitial_Arcade ();
@@ -144,7 +144,7 @@ public class Ad : MonoBehaviour {
                             T.text += "Interstitial : Arcade not loaded yet\n";
                         }
 
-                        Camera.main.GetComponent<HideBlackPanel>().HideNow();
+                        LM.hideBlackScreen();
                     }
                 }
                 else 
@@ -154,13 +154,13 @@ public class Ad : MonoBehaviour {
                         T.text += "Interstitial : Arcade is null\n";
                     }
 
-                    Camera.main.GetComponent<HideBlackPanel>().HideNow();
+                    LM.hideBlackScreen();
                 }
             }
             else
             {
                 print("Show Interstitial() called : Arcade");
-                Camera.main.GetComponent<HideBlackPanel>().HideNow();
+                LM.hideBlackScreen();
             }
         }
         else
@@ -172,7 +172,7 @@ public class Ad : MonoBehaviour {
 
             print("Remove ads purchased. Ads will not be shown");
 
-            Camera.main.GetComponent<HideBlackPanel>().HideNow();
+            LM.hideBlackScreen();
         }
     }
 }

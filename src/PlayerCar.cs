@@ -338,7 +338,7 @@ public class PlayerCar : MonoBehaviour {
 		{
 			return;
 		}
-		if (GameManager.gamemanager.ModoDeJuego == GameManager.levelMode.raceFinish)
+		if (GameManager.gamemanager.ModoDeJuego == GameManager.levelMode.race)
 		{
 			if (GameManager.gamemanager.finishPoint <= point + 4)
 			{

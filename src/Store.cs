@@ -470,7 +470,7 @@ public class Store : MonoBehaviour
                 break;
             case PurchasableItems.NoAds:
                 NoAdsButton.SetActive(false);
-                PlayerPrefs.SetInt("Ads", 1);
+                PlayerPrefs.SetInt("Purchase_No_Ads", 1);
                 PlayerPrefs.Save();
                 break;
             case PurchasableItems.SuperPack:
@@ -480,7 +480,7 @@ public class Store : MonoBehaviour
                 BoughtSuperPack = true;
                 PlayerPrefs.SetInt("SuperPack", 1);
                 NoAdsButton.SetActive(false);
-                PlayerPrefs.SetInt("Ads", 1);
+                PlayerPrefs.SetInt("Purchase_No_Ads", 1);
                 PlayerPrefs.Save();
                 break;
             case PurchasableItems.Exclusive:

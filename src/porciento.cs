@@ -13,7 +13,7 @@ public class porciento : MonoBehaviour {
 	IEnumerator changeTitle()
 	{
 		yield return new WaitForSeconds(0.5f);
-		if (GameManager.gamemanager.ModoDeJuego == GameManager.levelMode.raceFinish)
+		if (GameManager.gamemanager.ModoDeJuego == GameManager.levelMode.race)
 		{
 			textoTitulo.text = "Progress";
 		}
@@ -24,7 +24,7 @@ public class porciento : MonoBehaviour {
 	}
 	void Update () {
 		
-		if (GameManager.gamemanager.ModoDeJuego == GameManager.levelMode.raceFinish)
+		if (GameManager.gamemanager.ModoDeJuego == GameManager.levelMode.race)
 		{
 			texto.text = string.Empty + (GameManager.playerpunto - GameManager.gamemanager.startPoint) * 100 / (GameManager.gamemanager.finishPoint - GameManager.gamemanager.startPoint ) + "%";
 		}

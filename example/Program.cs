@@ -1,0 +1,133 @@
+// The start: registers the build list, loads scene 0 (or the scene given) and plays the player's part,
+// one command a line from standard input (see README.md).
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+public static class Player
+{
+	static bool registered;
+	static int shownUrls;
+
+	/// <summary>Starts the game afresh in SCENE (index or name); "race" as OPTION starts levels in race mode.</summary>
+	public static void Boot(string scene = "0", string option = null)
+	{
+		if (!registered) Scenes.Register();
+		registered = true;
+		Scenes.RaceMode = option == "race";
+		shownUrls = 0;
+		Engine.Start(scene);
+	}
+
+	public static void Main(string[] args)
+	{
+		CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
+		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+		Boot(args.Length > 0 ? args[0] : "0", args.Length > 1 ? args[1] : null);
+		string line;
+		while (!Engine.quit && (line = Console.ReadLine()) != null)
+			if (!Exec(line)) break;
+		Application.Quit();
+	}
+
+	static void Run(float seconds)
+	{
+		int frames = Math.Max(1, (int)Math.Round(seconds * 60));
+		for (int i = 0; i < frames && !Engine.quit; i++) Engine.Frame();
+	}
+
+	/// <summary>Runs one command; false at quit.</summary>
+	public static bool Exec(string line)
+	{
+		var w = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+		if (w.Length == 0) return true;
+		float F(int i) => float.Parse(w[i], CultureInfo.InvariantCulture);
+		switch (w[0])
+		{
+			case "quit": return false;
+			case "wait": Run(F(1)); break;
+			case "key": Input.Key(Enum.Parse<KeyCode>(w[1])); Run(0); break;
+			case "touch":
+				Input.Press(new Vector2(F(1), F(2)));
+				Run(w.Length > 3 ? F(3) : 0);
+				Input.Release();
+				break;
+			case "click": Click(w[1]); break;
+			case "send":
+				var target = Engine.Objects.FirstOrDefault(g => g.name == w[1] && g.activeInHierarchy) ?? Engine.Objects.FirstOrDefault(g => g.name == w[1]);
+				if (target == null) Engine.Print("send: no object named " + w[1]);
+				else target.SendMessage(w[2], w.Length > 3 ? string.Join(" ", w.Skip(3)) : null);
+				break;
+			case "show": Show(); break;
+			case "dbg": foreach (var c in UnityEngine.Object.FindObjectsOfType<PlayerCar>()) Engine.Print($"{c.name} pos {c.transform.position} fwd {c.transform.forward} speed {c.mySpeed:0.0} point {c.point} lap {c.lap} cp {c.checkpoint} pp {c.positionPoint} h {c.horizontal:0.00} thr {c.throttle} fin {c.finished}"); break;
+			case "prefs": foreach (var p in PlayerPrefs.Lines) Engine.Print(p); break;
+			default: Engine.Print("unknown command: " + w[0]); break;
+		}
+		return true;
+	}
+
+	static void Click(string name)
+	{
+		var button = Engine.Objects.Where(g => g.name == name && Visible(g)).Select(g => g.GetComponent<Button>()).FirstOrDefault(b => b != null);
+		if (button == null || !button.IsInteractable())
+		{
+			Engine.Print("click: " + name + " is not an active, interactable button");
+			return;
+		}
+		EventSystem.current.currentSelectedGameObject = button.gameObject;
+		EventSystem.current.pointerOverUI = true;
+		Input.Press(button.transform.position);
+		Input.AfterUpdate = () => { Input.AfterUpdate = null; button.onClick.Invoke(); };
+		Run(0);
+		Input.Release();
+		EventSystem.current.pointerOverUI = false;
+	}
+
+	/// <summary>Active, and under no switched-off canvas.</summary>
+	static bool Visible(GameObject go)
+	{
+		if (!go.activeInHierarchy) return false;
+		for (var t = go.transform; t != null; t = t.parent)
+			if (t.GetComponent<Canvas>() is Canvas c && !c.enabled) return false;
+		return true;
+	}
+
+	static void Show()
+	{
+		var scene = UnityEngine.SceneManagement.SceneManager.GetActiveScene();
+		Engine.Print($"== scene {scene.buildIndex} {scene.name}, game time {Time.time:0.00} s ==");
+		foreach (var root in Engine.Objects.Where(g => g.transform.parent == null).ToList()) Show(root, 0);
+		foreach (var url in Engine.opened.Skip(shownUrls)) Engine.Print("opened " + url);
+		shownUrls = Engine.opened.Count;
+	}
+
+	static void Show(GameObject go, int depth)
+	{
+		var lines = new List<string>();
+		Describe(go, depth, lines);
+		foreach (var line in lines) Engine.Print(line);
+	}
+
+	static void Describe(GameObject go, int depth, List<string> lines)
+	{
+		if (!Visible(go)) return;
+		var parts = new List<string>();
+		if (go.GetComponent<Text>() is Text text) parts.Add("\"" + text.text.Replace("\n", "\\n") + "\"");
+		if (go.GetComponent<GUIText>() is GUIText gt && gt.text != "") parts.Add("\"" + gt.text.Replace("\n", "\\n") + "\"");
+		if (go.GetComponent<Image>() is Image image && (image.sprite || image.fillAmount < 1))
+			parts.Add("image " + (image.sprite ? image.sprite.name : "-") + (image.fillAmount < 1 ? $" fill {image.fillAmount:0.00}" : ""));
+		if (go.GetComponent<RawImage>() is RawImage raw) parts.Add("texture " + (raw.texture ? raw.texture.name : "-"));
+		if (go.GetComponent<Graphic>() is Graphic graphic && graphic.color.a < 0.01f) parts.Add("(transparent)");
+		if (go.GetComponent<Button>() is Button b) parts.Add(b.IsInteractable() ? "[button]" : "[button, not interactable]");
+		if (go.GetComponent<CanvasGroup>() is CanvasGroup g && g.alpha < 1) parts.Add($"alpha {g.alpha:0.0#}");
+		var children = new List<string>();
+		for (int i = 0; i < go.transform.childCount; i++) Describe(go.transform.GetChild(i).gameObject, depth + 1, children);
+		if (parts.Count > 0 || children.Count > 0)
+			lines.Add(new string(' ', depth * 2) + go.name + (parts.Count > 0 ? ": " + string.Join(" ", parts) : ""));
+		lines.AddRange(children);
+	}
+}

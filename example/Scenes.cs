@@ -1,0 +1,433 @@
+// The host's part of the scenes: the build list, and for each scene the objects its scripts reach, with
+// their fields and button handlers filled as the scene files would. Art is blank placeholders.
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using static Host;
+
+static class Scenes
+{
+	/// <summary>Levels start in race mode (a finish point) instead of circuit mode.</summary>
+	public static bool RaceMode;
+
+	public static void Register()
+	{
+		Engine.AddScene(0, "boot", Boot);
+		Engine.AddScene(1, "menu", Menu);
+		for (int w = 1; w <= 6; w++)
+			for (int n = 1; n <= 5; n++)
+			{
+				int world = w, level = n;
+				Engine.AddScene(1 + 5 * (w - 1) + n, "Level_" + w + "_" + n, () => Level(world, level));
+			}
+		Engine.AddScene(32, "store", Store);
+		Engine.AddScene(-1, "loading", Loading);
+
+		Engine.AddResource("Canvas_MoreGames", MoreGamesCanvas());
+		for (int w = 1; w <= 6; w++)
+		{
+			int world = w;
+			Engine.AddResource("Music_World_" + w, Engine.Prefab("Music_World_" + w, go =>
+			{
+				go.AddComponent<AudioSource>();
+				var music = go.AddComponent<BGMusicPlayer>();
+				music.Intro = new AudioClip { name = "Intro_" + world, length = 4 };
+				music.Loop = new AudioClip { name = "Loop_" + world, length = 30 };
+			}));
+		}
+	}
+
+	// ------------------------------------------------------------------ shared pieces
+
+	static Camera MainCamera()
+	{
+		var go = Go("Main Camera", null, typeof(Camera));
+		go.tag = "MainCamera";
+		var ct = go.AddComponent<Colors_Textures>();
+		ct.Tex_Player = Enumerable.Range(0, 22).Select(i => (Texture)Tx("Driver_" + i)).ToList();
+		ct.Col_ATV = Enumerable.Range(0, 10).Select(i => (Texture)Tx("Kart_" + i)).ToList();
+		return go.GetComponent<Camera>();
+	}
+
+	static Loading_Manager LoadingManager()
+	{
+		var go = Ui("Loading_Manager", null, typeof(AudioSource));
+		var lm = go.AddComponent<Loading_Manager>();
+		lm.Loading_Screen = Ui("Loading_Screen", go.transform);
+		Set(lm, "FillBar", Img("FillBar", lm.Loading_Screen.transform));
+		Set(lm, "StatusText", Label("Status", lm.Loading_Screen.transform));
+		lm.Black_Screen = Hidden(Img("Black_Screen", go.transform).gameObject);
+		lm.Button_Screen = Ui("Button_Screen", go.transform);
+		var rate = Hidden(Ui("RateGamePanel", go.transform));
+		Btn("RateGame", rate.transform, lm.RateGame, "Rate");
+		Btn("CloseRateGame", rate.transform, lm.CloseRateGame, "Close");
+		Set(lm, "RateGamePanel", rate);
+		return lm;
+	}
+
+	/// <summary>The ad and purchase objects of the scenes that show ads and purchase buttons.</summary>
+	static void Services(Loading_Manager lm)
+	{
+		var go = Go("Services");
+		var ad = go.AddComponent<Ad>();
+		ad.LM = lm;
+		ad.T = Label("AdLog", go.transform);
+		go.AddComponent<Ad_Rewarded>();
+		go.AddComponent<Unity_IAP>();
+	}
+
+	static GameObject MoreGamesCanvas() => Engine.Prefab("Canvas_MoreGames", go =>
+	{
+		var canvas = go.AddComponent<Canvas>();
+		var raycaster = go.AddComponent<GraphicRaycaster>();
+		canvas.enabled = raycaster.enabled = false;
+		var mgm = go.AddComponent<MoreGames_Manager>();
+		mgm.Canvas_MoreGames = canvas;
+		mgm.RaycastMG = raycaster;
+		mgm.Img_Icons = new List<RawImage>();
+		mgm.T_GameNames = new List<Text>();
+		mgm.T_GameDesc = new List<Text>();
+		mgm.GameStrip = new List<GameObject>();
+		for (int i = 0; i < 4; i++)
+		{
+			int index = i;
+			var strip = Hidden(Ui("Game" + i, go.transform));
+			mgm.GameStrip.Add(strip);
+			mgm.Img_Icons.Add(Ui("Icon" + i, strip.transform, typeof(RawImage)).GetComponent<RawImage>());
+			mgm.T_GameNames.Add(Label("Name" + i, strip.transform));
+			mgm.T_GameDesc.Add(Label("Description" + i, strip.transform));
+			Btn("PlayGame" + i, strip.transform, () => mgm.OnGameClick(index), "Get");
+		}
+		Btn("CloseMoreGames", go.transform, mgm.On_MoreGames_Close, "Close");
+	});
+
+	static void MoreGamesData()
+	{
+		Go("MoreGames_Data").AddComponent<MoreGames_Data>().MaxCapacity = 4;
+	}
+
+	// ------------------------------------------------------------------ 0: boot
+
+	static void Boot()
+	{
+		MainCamera().gameObject.AddComponent<GUILayer>().enabled = false;
+		LoadingManager();
+		var version = Go("VersionCheck").AddComponent<changeScene>();
+		version.UpdateGamePanel = Ui("UpdateGamePanel", null);
+		Label("UpdateText", version.UpdateGamePanel.transform, "A new version is available");
+		Btn("GoToStore", version.UpdateGamePanel.transform, version.GoToStore, "Update");
+		Btn("ClosePopup", version.UpdateGamePanel.transform, version.ClosePopup, "Later");
+		var cookie = Go("CookieText", null, typeof(GUIText));
+		Go("CookieTitle", cookie.transform, typeof(GUIText));
+		var popup = cookie.AddComponent<cookiePopup>();
+		popup.OneTimeOnly = true;
+		popup.buttonTexture = Tx("AcceptButton");
+		popup.background = Go("CookieBackground", null, typeof(GUITexture)).GetComponent<GUITexture>();
+	}
+
+	// ------------------------------------------------------------------ 1: main menu
+
+	static void Menu()
+	{
+		MainCamera();
+		var lm = LoadingManager();
+		Services(lm);
+		var mm = Go("MainMenu").AddComponent<MainMenu>();
+		var main = (mm.Panel_Main_Menu = Ui("Panel_Main_Menu", null)).transform;
+		Btn("Play", main, mm.On_Play, "Play");
+		Btn("DirectPlay", main, mm.OnClick_DirectPlay, "Race");
+		Btn("StoreButton", main, mm.On_Store, "Store");
+		Btn("Twitter", main, mm.Twitter, "Twitter");
+		Btn("Facebook", main, mm.Facebook, "Facebook");
+		Btn("Instagram", main, mm.Instagram, "Instagram");
+		Btn("Youtube", main, mm.Youtube, "Youtube");
+		Btn("Exit", main, mm.On_Exit, "Exit");
+		Btn("ResetData", main, mm.ResetData, "Reset");
+		Btn("Coins500", main, mm.OnClick_500_Coins, "500 Coins");
+		Btn("Coins1000", main, mm.OnClick_1000_Coins, "1000 Coins");
+		mm.ButtonUnlockAll = Btn("SpecialDeal", main, mm.OnClick_SpecialDeal, "Unlock All").gameObject;
+		var money = Label("Money", main);
+		money.gameObject.AddComponent<ShowMoney>().T = money;
+
+		var select = (mm.Panel_Level_Selection = Ui("Panel_Level_Selection", null)).transform;
+		Btn("Back", select, mm.On_Back, "Back");
+		Btn("NextButton", select, mm.NextButton, ">");
+		Btn("PreviousButton", select, mm.PreviousButton, "<");
+		mm.LevelSlider = Ui("LevelSlider", select);
+		mm.LevelOn = Ui("LevelOn", select).transform;
+		mm.Pos = new Transform[6];
+		mm.YellowStar = Sp("YellowStar");
+		mm.SilverStar = Sp("SilverStar");
+		for (int w = 1; w <= 6; w++)
+		{
+			var holder = Ui("World" + w, mm.LevelSlider.transform).transform;
+			holder.localPosition = new Vector3(800 * (w - 1), 0, 0);
+			Set(mm, "Level" + w + "Holder", holder);
+			var row = Ui("Levels", holder).transform;
+			for (int n = 1; n <= 5; n++)
+			{
+				int index = 1 + 5 * (w - 1) + n;
+				var stars = Ui("Stars", Btn("W" + w + "L" + n, row, () => mm.OnClick_Levels(index), w + "-" + n).transform).transform;
+				for (int s = 1; s <= 3; s++) Img("Star" + s, stars, mm.SilverStar);
+			}
+			Img("On", Ui("Dot" + w, mm.LevelOn).transform, Sp("DotOn"));
+			(mm.Pos[w - 1] = Ui("Pos" + w, select).transform).localPosition = new Vector3(-800 * (w - 1), 0, 0);
+		}
+		mm.Level6Lock = Ui("Level6Lock", select);
+		Btn("PurchaseLevel6", mm.Level6Lock.transform, mm.PurchaseLevel6, "Unlock World 6");
+
+		var controls = (mm.ControlsPanel = Ui("ControlsPanel", null)).transform;
+		Btn("ButtonControls", controls, () => mm.SelectControl(true), "Buttons");
+		Btn("SteerControls", controls, () => mm.SelectControl(false), "Auto throttle");
+
+		var am = Go("Audio_Manager").AddComponent<Audio_Manager>();
+		am.Audio_ON = Sp("Audio_ON");
+		am.Audio_OFF = Sp("Audio_OFF");
+		am.Image_Button = Btn("Sound", main, am.Switch_Audio_Status).GetComponent<Image>();
+		var erase = Go("EraseData").AddComponent<EraseData>();
+		Btn("Erase", main, erase.erasedata, "Erase data");
+		Go("MasterBuild").AddComponent<MasterBuild>();
+		Go("AnalyticsScreen").AddComponent<AnalyticsScreen>();
+	}
+
+	// ------------------------------------------------------------------ 2-31: levels
+
+	static void Level(int world, int number)
+	{
+		MainCamera();
+		var sun = Go("Sun").transform;
+		sun.rotation = Quaternion.Euler(50, -30, 0);
+		var lm = LoadingManager();
+		Services(lm);
+		MoreGamesData();
+
+		var gmObject = Go("GameManager");
+		var gm = gmObject.AddComponent<GameManager>();
+		var um = gmObject.AddComponent<UI_Manager>();
+		gm.LevelNumber = number;
+		gm.envType = (GameManager.EnvironmentType)(world - 1);
+		gm.ModoDeJuego = RaceMode ? GameManager.levelMode.race : GameManager.levelMode.circuit;
+		gm.laps = 1;
+		gm.startPoint = 1;
+		gm.sun = sun;
+		gm.puntoT = Engine.Prefab("puntoT", p =>
+		{
+			Box(p, new Vector3(24, 10, 24), true);
+			p.AddComponent<punto>();
+		}).transform;
+		gm.meta = Go("meta");
+		gm.meta.transform.position = new Vector3(0, -1000, 0);
+		Box(gm.meta, new Vector3(30, 10, 4), true, new Vector3(0, 0, 8));
+		gm.meta.AddComponent<Goal>();
+
+		// The track: points from the level's file (worlds 1-2) or the spline's children (3-6), and a
+		// road segment under each stretch.
+		var points = new List<Vector3>();
+		if (world <= 2)
+			foreach (var line in ((TextAsset)Resources.Load("Level_" + world + "_" + number + "_Puntos")).text.Split('\n'))
+			{
+				var c = line.Split(',');
+				if (c.Length == 3) points.Add(new Vector3(float.Parse(c[0]), float.Parse(c[1]), float.Parse(c[2])));
+			}
+		else
+		{
+			var spline = Go("splineMesh").transform;
+			float radius = 140 + 10 * number;
+			for (int k = 0; k < 12; k++)
+			{
+				float a = k * Mathf.PI / 6;
+				points.Add(new Vector3(radius * Mathf.Cos(a), 0, radius * Mathf.Sin(a)));
+				Go("Point" + k, spline).transform.position = points[k];
+			}
+		}
+		for (int i = 0; i < points.Count; i++)
+		{
+			Vector3 from = points[i], to = points[(i + 1) % points.Count];
+			var road = Go("Road");
+			road.tag = "Road";
+			road.transform.position = (from + to) * 0.5f;
+			road.transform.LookAt(to);
+			Box(road, new Vector3(18, 4, Vector3.Distance(from, to) + 6), true, new Vector3(0, -0.5f, 0));
+		}
+
+		var cars = Go("_Cars").transform;
+		for (int i = 0; i < 6; i++) Car(i, cars, gm);
+
+		var ui = (gm.InGameInterFace = Ui("InGameInterFace", null)).transform;
+		var countdown = Img("Countdown", ui, Sp("Count_3")).gameObject.AddComponent<cuenta>();
+		countdown.n_3 = Sp("Count_3");
+		countdown.n_2 = Sp("Count_2");
+		countdown.n_1 = Sp("Count_1");
+		countdown.go = Sp("Count_Go");
+		Label("Timer", ui).gameObject.AddComponent<Cronometro>();
+		Label("Position", ui).gameObject.AddComponent<Posicion>();
+		var progress = Label("Progress", ui).gameObject.AddComponent<porciento>();
+		progress.textoTitulo = Label("ProgressTitle", ui);
+		gm.WrongWayText = Label("WrongWay", ui, "Wrong Way").gameObject;
+		um.PauseButton = Btn("PauseButton", ui, um.On_Pause, "Pause").gameObject;
+
+		var pad = (gm.DefaultControlsPanel = Ui("DefaultControlsPanel", ui)).transform;
+		var forward = Pedal("Forward", pad, 1750, 200);
+		var back = Pedal("Back", pad, 1500, 200);
+		var left = Pedal("Left", pad, 170, 200);
+		var right = Pedal("Right", pad, 420, 200);
+		forward.Dependant = back; back.Dependant = forward;
+		left.Dependant = right; right.Dependant = left;
+		var gear = pad.gameObject.AddComponent<BrokenControllsSpriteUpdate>();
+		Set(gear, "Drive", Sp("Gear_Drive"));
+		Set(gear, "Neutral", Sp("Gear_Neutral"));
+		Set(gear, "Reverse", Sp("Gear_Reverse"));
+		Set(gear, "GearBox", Img("GearBox", pad, Sp("Gear_Neutral")));
+
+		var popup = Ui("ControlPanel", null).AddComponent<ControlPopUp>();
+		Btn("ButtonControls", popup.transform, () => popup.SelectControl(true), "Buttons");
+		Btn("SteerControls", popup.transform, () => popup.SelectControl(false), "Auto throttle");
+
+		var pause = Ui("Canvas_Pause", null).AddComponent<MenuPause>();
+		um.Canvas_Pause = pause.gameObject;
+		Btn("Resume", pause.transform, pause.On_Resume, "Resume");
+		Btn("PauseStore", pause.transform, pause.On_Store, "Store");
+		Btn("PauseControls", pause.transform, pause.On_Controls, "Controls");
+		Btn("PauseRestart", pause.transform, pause.On_Restart, "Restart");
+		Btn("Pause500", pause.transform, pause.OnClick_500_Coins, "500");
+		Btn("Pause1000", pause.transform, pause.OnClick_1000_Coins, "1000");
+		pause.ButtonUnlockAll = Btn("PauseUnlockAll", pause.transform, pause.OnClick_SpecialDeal, "Unlock").gameObject;
+
+		var finish = Ui("FinishMenu", null).AddComponent<FinalMenuScript>();
+		var ft = finish.transform;
+		finish.T_Final = Label("T_Final", ft);
+		finish.T_Reward = Label("T_Reward", ft);
+		finish.T_Total = Label("T_Total", ft);
+		finish.ButtonNext = Btn("Next", ft, finish.OnClick_Next, "Next").gameObject;
+		finish.ButtonRestart = Btn("Restart", ft, finish.OnClick_Restart, "Restart").gameObject;
+		finish.Button25 = Btn("Video_25_Coins", ft, finish.OnClick_25_Coins, "+25").gameObject;
+		finish.Button75 = Btn("Video_75_Coins", ft, finish.OnClick_75_Coins, "+75").gameObject;
+		Btn("FinishStore", ft, finish.OnClick_Store, "Store");
+		var offers = Ui("Offers", ft).transform;
+		Btn("Offer500", offers, finish.OnClick_500_Coins, "500");
+		Btn("Offer1000", offers, finish.OnClick_1000_Coins, "1000");
+		finish.ButtonUnlockAll = Btn("OfferUnlockAll", offers, finish.OnClick_SpecialDeal, "Unlock").gameObject;
+		var stars = Ui("Stars", ft).AddComponent<UpdateStars>();
+		stars.ActiveSprite = Sp("Star_On");
+		stars.InactiveSprite = Sp("Star_Off");
+		Label("Place", stars.transform);
+		var starImages = Ui("StarImages", stars.transform).transform;
+		for (int s = 1; s <= 3; s++) Img("Star" + s, starImages, stars.InactiveSprite);
+
+		var rate = Go("RateUs").AddComponent<RateUsManager>();
+		rate.gameObject.AddComponent<RateUs_Check>();
+		rate.Panel = Ui("RateUsPanel", null, typeof(Canvas), typeof(GraphicRaycaster));
+		rate.Panel.GetComponent<Canvas>().enabled = false;
+		rate.Panel.AddComponent<GraphicsRaycast>().enabled = false;
+		Btn("RateYes", rate.Panel.transform, rate.OnRateUs_Yes, "Yes");
+		Btn("RateNo", rate.Panel.transform, rate.OnRateUs_No, "No");
+		Btn("RateLater", rate.Panel.transform, rate.OnRateUs_Later, "Later");
+
+		var pooler = Go("Pooler").AddComponent<Pooler>();
+		Set(pooler, "ObjectsToPool", new[] { Engine.Prefab("Spark", spark =>
+		{
+			spark.AddComponent<ParticleSystem>();
+			spark.AddComponent<CFX_AutoDestructShuriken>().OnlyDeactivate = true;
+		}) });
+	}
+
+	static ButtonScript Pedal(string tag, Transform parent, float x, float y)
+	{
+		var go = Img(tag + "Pedal", parent).gameObject;
+		go.tag = tag;
+		var rect = (RectTransform)go.transform;
+		rect.anchoredPosition = new Vector2(x, y);
+		rect.sizeDelta = new Vector2(200, 150);
+		var bs = go.AddComponent<ButtonScript>();
+		bs.ReferenceResolution = new Vector2(1920, 1080);
+		return bs;
+	}
+
+	static void Car(int i, Transform cars, GameManager gm)
+	{
+		var car = Go("Car" + i, cars);
+		car.tag = "Player";
+		car.transform.localPosition = new Vector3(i % 2 == 0 ? -3 : 3, 0, -5 * (i / 2));
+		car.AddComponent<Rigidbody>().angularDrag = 20;
+		Box(car, new Vector3(2, 1, 3), false, new Vector3(0, 0.5f, 0));
+		car.AddComponent<AudioSource>();
+		var skin = car.AddComponent<MySkin>();
+		skin.rATV = Renderer<MeshRenderer>("Body", car.transform);
+		var wheels = new[] { "WheelFL", "WheelFR", "WheelRL", "WheelRR" }.Select(n =>
+		{
+			var r = Renderer<MeshRenderer>(n, car.transform);
+			var g = r.gameObject.AddComponent<Gomas>();
+			g.frente = n.Contains("F");
+			return r;
+		}).ToArray();
+		skin.FLWheel = wheels[0]; skin.BRWheel = wheels[1]; skin.RLWheel = wheels[2]; skin.BLWheel = wheels[3];
+		var driver = Go("Driver", car.transform, typeof(Animator), typeof(AudioSource));
+		driver.AddComponent<PlayerAnimController>();
+		skin.rPlayer = Renderer<SkinnedMeshRenderer>("DriverBody", driver.transform);
+		var pc = car.AddComponent<PlayerCar>();
+		pc.Human = i == 0;
+		pc.GM = gm;
+		pc.frontLeftWheel = wheels[0].transform;
+		pc.frontRightWheel = wheels[1].transform;
+		pc.rearLeftWheel = wheels[2].transform;
+		pc.rearRightWheel = wheels[3].transform;
+	}
+
+	// ------------------------------------------------------------------ 32: store
+
+	static void Store()
+	{
+		var cam = MainCamera();
+		var store = cam.gameObject.AddComponent<global::Store>();
+		var lm = LoadingManager();
+		Services(lm);
+		MoreGamesData();
+		var ui = Ui("StoreUI", null).transform;
+		store.rATV = Renderer<MeshRenderer>("KartPreview", null);
+		store.rPlayer = Renderer<SkinnedMeshRenderer>("DriverPreview", null);
+		store.PriceATV = 1000;
+		store.PricePlayer = 500;
+		Btn("NextKart", ui, store.OnNext_ATV, ">");
+		Btn("PreviousKart", ui, store.OnPrevious_ATV, "<");
+		Btn("NextDriver", ui, store.OnNext_Player, ">");
+		Btn("PreviousDriver", ui, store.OnPrevious_Player, "<");
+		store.ButtonBuyATV = Btn("BuyKart", ui, store.SelectOrPurchaseATV, "Buy").gameObject;
+		store.ButtonSelectATV = Btn("SelectKart", ui, store.SelectOrPurchaseATV, "Select").gameObject;
+		store.ButtonBuyPlayer = Btn("BuyDriver", ui, store.SelectOrPurchasePlayer, "Buy").gameObject;
+		store.ButtonSelectPlayer = Btn("SelectDriver", ui, store.SelectOrPurchasePlayer, "Select").gameObject;
+		store.ExclusiveATV = Btn("ExclusiveKart", ui, store.GetExclusive, "Exclusive pack").gameObject;
+		store.ExclusivePlayer = Btn("ExclusiveDriver", ui, store.GetExclusive, "Exclusive pack").gameObject;
+		store.T_PriceATV = Label("KartPrice", ui);
+		store.T_PricePlayer = Label("DriverPrice", ui);
+		store.T_Money = Label("StoreMoney", ui);
+		store.Prompt = Ui("Prompt", ui);
+		Label("PromptText", store.Prompt.transform, "Not enough coins");
+		store.SuperPackButton = Btn("SuperPack", ui, store.GetSuperPack, "Super pack").gameObject;
+		store.NoAdsButton = Btn("NoAds", ui, store.NoAds, "No ads").gameObject;
+		store.ButtonUnlockAll = Btn("UnlockAll", ui, store.IAP_UnlockAll, "Unlock all").gameObject;
+		Btn("Get500Coins", ui, store.Get500Coins, "500 coins");
+		Btn("Get1000Coins", ui, store.Get1000Coins, "1000 coins");
+		Btn("Add250", ui, store.Add_250_Extra_Coins, "+250");
+		store.ButtonPlay = Btn("PlayButton", ui, store.GoToLevel, "Play").gameObject;
+		store.ButtonRace = Btn("RaceButton", ui, store.GoToLevel, "Race").gameObject;
+		Btn("MoreGames", ui, store.MoreGamesClick, "More games");
+		Btn("MainMenuButton", ui, store.On_MainMenu, "Menu");
+		var coins = Label("Coins", ui);
+		coins.gameObject.AddComponent<ShowMoney>().T = coins;
+
+		var video = Go("Video_Ad_Store").AddComponent<Video_Ad_Store>();
+		var videoButton = Btn("VideoForCoins", ui, video.Show_Ad_For_Money, "Watch for 25 coins");
+		video.CG = videoButton.gameObject.AddComponent<CanvasGroup>();
+		video.panel_reward_ok = Ui("RewardPanel", ui);
+		Btn("RewardOK", video.panel_reward_ok.transform, video.On_Reward_OK, "OK");
+	}
+
+	// ------------------------------------------------------------------ loading (older level select)
+
+	static void Loading()
+	{
+		MainCamera();
+		Go("Loading").AddComponent<loading>().barraloading = Img("barraloading", Ui("LoadingBar", null).transform).gameObject;
+	}
+}

@@ -1,0 +1,128 @@
+// Stand-in for the engine's UI (UnityEngine.UI, UnityEngine.EventSystems, UnityEngine.Events), plain:
+// graphics keep their text, sprite, texture and colour; buttons keep their click listeners, which the
+// player's click command calls; the event system knows the pressed and selected object.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.Events
+{
+	public delegate void UnityAction();
+
+	public class UnityEvent
+	{
+		readonly List<UnityAction> listeners = new List<UnityAction>();
+		public void AddListener(UnityAction call) => listeners.Add(call);
+
+		/// <summary>A copy for a cloned object: listeners on objects of the original (directly or through
+		/// what a lambda captured) point at their copies, as the engine's stored calls do.</summary>
+		internal UnityEvent Copy(Func<object, object> map)
+		{
+			var copy = new UnityEvent();
+			foreach (var l in listeners)
+			{
+				object target = l.Target;
+				if (target is Object) target = map(target);
+				else if (target != null)
+				{
+					var closure = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(target.GetType());
+					foreach (var f in target.GetType().GetFields())
+						f.SetValue(closure, map(f.GetValue(target)));
+					target = closure;
+				}
+				copy.listeners.Add((UnityAction)Delegate.CreateDelegate(typeof(UnityAction), target, l.Method));
+			}
+			return copy;
+		}
+		public void Invoke()
+		{
+			foreach (var l in listeners.ToArray()) l();
+		}
+	}
+}
+
+namespace UnityEngine.UI
+{
+	public class Graphic : MonoBehaviour
+	{
+		public Color color = Color.white;
+		public CanvasRenderer canvasRenderer => GetComponent<CanvasRenderer>() ?? gameObject.AddComponent<CanvasRenderer>();
+	}
+
+	public class Image : Graphic
+	{
+		public Sprite sprite;
+		public float fillAmount = 1;
+	}
+
+	public class RawImage : Graphic
+	{
+		public Texture texture;
+	}
+
+	public class Text : Graphic
+	{
+		public string text = "";
+		public Font font;
+		public int fontSize = 14;
+	}
+
+	public class Selectable : MonoBehaviour
+	{
+		public bool interactable = true;
+		/// <summary>Interactable, and no canvas group above it says otherwise.</summary>
+		public bool IsInteractable()
+		{
+			for (var t = transform; t != null; t = t.parent)
+				if (t.GetComponent<CanvasGroup>() is CanvasGroup g && !g.interactable) return false;
+			return interactable;
+		}
+	}
+
+	public class Button : Selectable
+	{
+		public Events.UnityEvent onClick = new Events.UnityEvent();
+	}
+
+	public class InputField : Selectable
+	{
+		public string text = "";
+	}
+
+	/// <summary>Hits the graphics below it whose box (anchored position ± half the size, in pixels) holds the point.</summary>
+	public class GraphicRaycaster : Behaviour
+	{
+		public void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList)
+		{
+			foreach (var g in GetComponentsInChildren<Graphic>())
+				if (g.transform is RectTransform r
+					&& Mathf.Abs(eventData.position.x - r.anchoredPosition.x) <= r.sizeDelta.x / 2
+					&& Mathf.Abs(eventData.position.y - r.anchoredPosition.y) <= r.sizeDelta.y / 2)
+					resultAppendList.Add(new RaycastResult { gameObject = g.gameObject });
+		}
+	}
+}
+
+namespace UnityEngine.EventSystems
+{
+	public class EventSystem
+	{
+		public static EventSystem current { get; private set; } = new EventSystem();
+		public GameObject currentSelectedGameObject;
+		public bool pointerOverUI;
+		public bool IsPointerOverGameObject() => pointerOverUI;
+		internal static void Reset() => current = new EventSystem();
+	}
+
+	public class PointerEventData
+	{
+		public Vector2 position;
+		public PointerEventData(EventSystem eventSystem) { }
+	}
+
+	public struct RaycastResult
+	{
+		public GameObject gameObject;
+	}
+}
