@@ -13,12 +13,12 @@ public static class Player
 	static bool registered;
 	static int shownUrls;
 
-	/// <summary>Starts the game afresh in SCENE (index or name); "race" as OPTION starts levels in race mode.</summary>
+	/// <summary>Starts the game afresh in SCENE (index or name), with the scenes' OPTION (race, master).</summary>
 	public static void Boot(string scene = "0", string option = null)
 	{
 		if (!registered) Scenes.Register();
 		registered = true;
-		Scenes.RaceMode = option == "race";
+		Scenes.Option = option;
 		shownUrls = 0;
 		Engine.Start(scene);
 	}
@@ -122,6 +122,7 @@ public static class Player
 			parts.Add("image " + (image.sprite ? image.sprite.name : "-") + (image.fillAmount < 1 ? $" fill {image.fillAmount:0.00}" : ""));
 		if (go.GetComponent<RawImage>() is RawImage raw) parts.Add("texture " + (raw.texture ? raw.texture.name : "-"));
 		if (go.GetComponent<Graphic>() is Graphic graphic && graphic.color.a < 0.01f) parts.Add("(transparent)");
+		if (go.GetComponent<AudioSource>() is AudioSource sound && sound.isPlaying && sound.clip) parts.Add("sound " + sound.clip.name);
 		if (go.GetComponent<Button>() is Button b) parts.Add(b.IsInteractable() ? "[button]" : "[button, not interactable]");
 		if (go.GetComponent<CanvasGroup>() is CanvasGroup g && g.alpha < 1) parts.Add($"alpha {g.alpha:0.0#}");
 		var children = new List<string>();

@@ -8,8 +8,9 @@ using static Host;
 
 static class Scenes
 {
-	/// <summary>Levels start in race mode (a finish point) instead of circuit mode.</summary>
-	public static bool RaceMode;
+	/// <summary>The start's option: "race" starts levels in race mode (a finish point) instead of circuit
+	/// mode; "master" ticks the menu's MasterBuild; "reset" ticks the store's resetData.</summary>
+	public static string Option;
 
 	public static void Register()
 	{
@@ -42,7 +43,7 @@ static class Scenes
 
 	static Camera MainCamera()
 	{
-		var go = Go("Main Camera", null, typeof(Camera));
+		var go = Go("Camera", null, typeof(Camera));
 		go.tag = "MainCamera";
 		var ct = go.AddComponent<Colors_Textures>();
 		ct.Tex_Player = Enumerable.Range(0, 22).Select(i => (Texture)Tx("Driver_" + i)).ToList();
@@ -53,6 +54,7 @@ static class Scenes
 	static Loading_Manager LoadingManager()
 	{
 		var go = Ui("Loading_Manager", null, typeof(AudioSource));
+		go.GetComponent<AudioSource>().clip = new AudioClip { name = "Click", length = 0.2f };
 		var lm = go.AddComponent<Loading_Manager>();
 		lm.Loading_Screen = Ui("Loading_Screen", go.transform);
 		Set(lm, "FillBar", Img("FillBar", lm.Loading_Screen.transform));
@@ -187,7 +189,7 @@ static class Scenes
 		am.Image_Button = Btn("Sound", main, am.Switch_Audio_Status).GetComponent<Image>();
 		var erase = Go("EraseData").AddComponent<EraseData>();
 		Btn("Erase", main, erase.erasedata, "Erase data");
-		Go("MasterBuild").AddComponent<MasterBuild>();
+		Go("MasterBuild").AddComponent<MasterBuild>().isMasterBuild = Option == "master";
 		Go("AnalyticsScreen").AddComponent<AnalyticsScreen>();
 	}
 
@@ -207,7 +209,7 @@ static class Scenes
 		var um = gmObject.AddComponent<UI_Manager>();
 		gm.LevelNumber = number;
 		gm.envType = (GameManager.EnvironmentType)(world - 1);
-		gm.ModoDeJuego = RaceMode ? GameManager.levelMode.race : GameManager.levelMode.circuit;
+		gm.ModoDeJuego = Option == "race" ? GameManager.levelMode.race : GameManager.levelMode.circuit;
 		gm.laps = 1;
 		gm.startPoint = 1;
 		gm.sun = sun;
@@ -388,6 +390,7 @@ static class Scenes
 		store.rPlayer = Renderer<SkinnedMeshRenderer>("DriverPreview", null);
 		store.PriceATV = 1000;
 		store.PricePlayer = 500;
+		store.resetData = Option == "reset";
 		Btn("NextKart", ui, store.OnNext_ATV, ">");
 		Btn("PreviousKart", ui, store.OnPrevious_ATV, "<");
 		Btn("NextDriver", ui, store.OnNext_Player, ">");

@@ -3,6 +3,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -43,8 +44,27 @@ static class Play
 			Environment.SetEnvironmentVariable(kv[0], kv[1]);
 		}
 		Engine.echo = false;
+		FreshStatics();
 		string[] words = scene.Split(' ');
 		Player.Boot(words[0], words.Length > 1 ? words[1] : null);
+	}
+
+	/// <summary>As a new process would: the game's static fields go back to their first values.</summary>
+	static void FreshStatics()
+	{
+		foreach (var type in typeof(GameManager).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition))
+		{
+			foreach (var f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where(f => !f.IsLiteral && !f.IsInitOnly))
+				f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+			type.TypeInitializer?.Invoke(null, null);
+		}
+	}
+
+	/// <summary>Runs frames until CONDITION holds, for at most SECONDS.</summary>
+	public static bool Until(Func<bool> condition, float seconds = 30)
+	{
+		for (int i = 0; i < seconds * 60 && !condition(); i++) Engine.Frame();
+		return condition();
 	}
 
 	public static void Do(params string[] commands)

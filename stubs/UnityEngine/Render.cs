@@ -185,10 +185,13 @@ namespace UnityEngine
 		public bool mute;
 		public float pitch = 1;
 		public float spatialBlend;
-		public bool isPlaying { get; private set; }
+		bool playing;
+		float playedAt;
 		public int plays;
-		public void Play() { isPlaying = true; plays++; }
-		public void Stop() => isPlaying = false;
+		/// <summary>Playing until Stop, or until its clip's length has passed.</summary>
+		public bool isPlaying => playing && (clip == null || clip.length <= 0 || Time.time < playedAt + clip.length);
+		public void Play() { playing = true; playedAt = Time.time; plays++; }
+		public void Stop() => playing = false;
 	}
 
 	public class Animator : Behaviour
