@@ -63,7 +63,6 @@ public static class Player
 				else target.SendMessage(w[2], w.Length > 3 ? string.Join(" ", w.Skip(3)) : null);
 				break;
 			case "show": Show(); break;
-			case "dbg": foreach (var c in UnityEngine.Object.FindObjectsOfType<PlayerCar>()) Engine.Print($"{c.name} pos {c.transform.position} fwd {c.transform.forward} speed {c.mySpeed:0.0} point {c.point} lap {c.lap} cp {c.checkpoint} pp {c.positionPoint} h {c.horizontal:0.00} thr {c.throttle} fin {c.finished}"); break;
 			case "prefs": foreach (var p in PlayerPrefs.Lines) Engine.Print(p); break;
 			default: Engine.Print("unknown command: " + w[0]); break;
 		}

@@ -212,15 +212,16 @@ static class Scenes
 		gm.ModoDeJuego = Option == "race" ? GameManager.levelMode.race : GameManager.levelMode.circuit;
 		gm.laps = 1;
 		gm.startPoint = 1;
+		gm.finishPoint = 10;
 		gm.sun = sun;
 		gm.puntoT = Engine.Prefab("puntoT", p =>
 		{
-			Box(p, new Vector3(24, 10, 24), true);
+			Box(p, new Vector3(40, 10, 40), true);
 			p.AddComponent<punto>();
 		}).transform;
 		gm.meta = Go("meta");
 		gm.meta.transform.position = new Vector3(0, -1000, 0);
-		Box(gm.meta, new Vector3(30, 10, 4), true, new Vector3(0, 0, 8));
+		Box(gm.meta, new Vector3(80, 10, 6), true, new Vector3(0, 0, 8));
 		gm.meta.AddComponent<Goal>();
 
 		// The track: points from the level's file (worlds 1-2) or the spline's children (3-6), and a
@@ -236,9 +237,10 @@ static class Scenes
 		{
 			var spline = Go("splineMesh").transform;
 			float radius = 140 + 10 * number;
-			for (int k = 0; k < 12; k++)
+			int count = Mathf.CeilToInt(2 * Mathf.PI * radius / 24);
+			for (int k = 0; k < count; k++)
 			{
-				float a = k * Mathf.PI / 6;
+				float a = k * 2 * Mathf.PI / count;
 				points.Add(new Vector3(radius * Mathf.Cos(a), 0, radius * Mathf.Sin(a)));
 				Go("Point" + k, spline).transform.position = points[k];
 			}
@@ -250,7 +252,7 @@ static class Scenes
 			road.tag = "Road";
 			road.transform.position = (from + to) * 0.5f;
 			road.transform.LookAt(to);
-			Box(road, new Vector3(18, 4, Vector3.Distance(from, to) + 6), true, new Vector3(0, -0.5f, 0));
+			Box(road, new Vector3(30, 4, Vector3.Distance(from, to) + 6), true, new Vector3(0, -0.5f, 0));
 		}
 
 		var cars = Go("_Cars").transform;

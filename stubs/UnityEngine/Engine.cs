@@ -323,9 +323,9 @@ namespace UnityEngine
 				?? methods.FirstOrDefault(x => x.GetParameters().Length == 0);
 			if (m == null) return null;
 			var ps = m.GetParameters();
-			object[] call = ps.Length == 0 ? null : args.Select((a, i) => Convert(a, ps[i].ParameterType)).ToArray();
 			try
 			{
+				object[] call = ps.Length == 0 ? null : args.Select((a, i) => Convert(a, ps[i].ParameterType)).ToArray();
 				var result = m.Invoke(c, call);
 				if (result is IEnumerator e && c is MonoBehaviour mb) return StartCoroutine(mb, e);
 				return result;
@@ -349,6 +349,7 @@ namespace UnityEngine
 			if (a is string s)
 			{
 				if (t.IsEnum) return Enum.Parse(t, s);
+				if (t == typeof(GameObject)) return objects.FirstOrDefault(g => g.name == s);
 				return System.Convert.ChangeType(s, t, System.Globalization.CultureInfo.InvariantCulture);
 			}
 			return System.Convert.ChangeType(a, t);
