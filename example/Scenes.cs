@@ -6,10 +6,11 @@ using UnityEngine;
 using UnityEngine.UI;
 using static Host;
 
-static class Scenes
+static partial class Scenes
 {
 	/// <summary>The start's option: "race" starts levels in race mode (a finish point) instead of circuit
-	/// mode; "master" ticks the menu's MasterBuild; "reset" ticks the store's resetData.</summary>
+	/// mode; "master" ticks the menu's MasterBuild; "reset" ticks the store's resetData; "tools" and
+	/// "editor" add the track-building tools to a level.</summary>
 	public static string Option;
 
 	public static void Register()
@@ -327,6 +328,9 @@ static class Scenes
 		Btn("RateYes", rate.Panel.transform, rate.OnRateUs_Yes, "Yes");
 		Btn("RateNo", rate.Panel.transform, rate.OnRateUs_No, "No");
 		Btn("RateLater", rate.Panel.transform, rate.OnRateUs_Later, "Later");
+
+		if (Option == "tools") Tools(world, number, gm);
+		if (Option == "editor") EditorTools(world, number, gm);
 
 		var pooler = Go("Pooler").AddComponent<Pooler>();
 		Set(pooler, "ObjectsToPool", new[] { Engine.Prefab("Spark", spark =>
