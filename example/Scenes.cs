@@ -25,6 +25,7 @@ static partial class Scenes
 			}
 		Engine.AddScene(32, "store", Store);
 		Engine.AddScene(-1, "loading", Loading);
+		Engine.AddScene(-1, "levels", Levels);
 
 		Engine.AddResource("Canvas_MoreGames", MoreGamesCanvas());
 		for (int w = 1; w <= 6; w++)
