@@ -44,6 +44,7 @@ static class Play
 			Environment.SetEnvironmentVariable(kv[0], kv[1]);
 		}
 		Engine.echo = false;
+		UnityEngine.Purchasing.UnityPurchasing.paid = false;
 		FreshStatics();
 		string[] words = scene.Split(' ');
 		Player.Boot(words[0], words.Length > 1 ? words[1] : null);
