@@ -77,6 +77,7 @@ static partial class Scenes
 		var ad = go.AddComponent<Ad>();
 		ad.LM = lm;
 		ad.T = Label("AdLog", go.transform);
+		ad.EnableLogs = true;
 		go.AddComponent<Ad_Rewarded>();
 		go.AddComponent<Unity_IAP>();
 	}
@@ -307,8 +308,8 @@ static partial class Scenes
 		finish.T_Total = Label("T_Total", ft);
 		finish.ButtonNext = Btn("Next", ft, finish.OnClick_Next, "Next").gameObject;
 		finish.ButtonRestart = Btn("Restart", ft, finish.OnClick_Restart, "Restart").gameObject;
-		finish.Button25 = Btn("Video_25_Coins", ft, finish.OnClick_25_Coins, "+25").gameObject;
-		finish.Button75 = Btn("Video_75_Coins", ft, finish.OnClick_75_Coins, "+75").gameObject;
+		finish.Button25 = Shine(Btn("Video_25_Coins", ft, finish.OnClick_25_Coins, "+25"));
+		finish.Button75 = Shine(Btn("Video_75_Coins", ft, finish.OnClick_75_Coins, "+75"));
 		Btn("FinishStore", ft, finish.OnClick_Store, "Store");
 		var offers = Ui("Offers", ft).transform;
 		Btn("Offer500", offers, finish.OnClick_500_Coins, "500");
@@ -339,6 +340,17 @@ static partial class Scenes
 			spark.AddComponent<ParticleSystem>();
 			spark.AddComponent<CFX_AutoDestructShuriken>().OnlyDeactivate = true;
 		}) });
+	}
+
+	/// <summary>The shine sweeping over a video button, between two marks inside it.</summary>
+	static GameObject Shine(Button button)
+	{
+		var shine = button.gameObject.AddComponent<ShineScript>();
+		shine.PosLeft = (RectTransform)Ui("ShineLeft", button.transform).transform;
+		shine.PosRight = (RectTransform)Ui("ShineRight", button.transform).transform;
+		shine.PosRight.localPosition = new Vector3(100, 0, 0);
+		shine.ImShine = (RectTransform)Img("Shine", button.transform, Sp("Shine")).transform;
+		return button.gameObject;
 	}
 
 	static ButtonScript Pedal(string tag, Transform parent, float x, float y)

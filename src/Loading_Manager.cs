@@ -132,6 +132,7 @@ public class Loading_Manager : MonoBehaviour {
         if (isGameScene)
         {
             BeginGame ();
+            Show_Skippable_Video_Ad ();
         }
 
         else
