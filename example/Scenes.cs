@@ -194,6 +194,10 @@ static partial class Scenes
 		Btn("Erase", main, erase.erasedata, "Erase data");
 		Go("MasterBuild").AddComponent<MasterBuild>().isMasterBuild = Option == "master";
 		Go("AnalyticsScreen").AddComponent<AnalyticsScreen>();
+
+		var promo = Ui("CrossPromo", null, typeof(CanvasGroup));
+		Ui("PromoImage", promo.transform, typeof(RawImage));
+		Btn("PromoButton", promo.transform, promo.AddComponent<CrossPromo>().goPromoGame, "Play it");
 	}
 
 	// ------------------------------------------------------------------ 2-31: levels

@@ -20,19 +20,16 @@ namespace UnityEngine.Events
 		internal UnityEvent Copy(Func<object, object> map)
 		{
 			var copy = new UnityEvent();
-			foreach (var l in listeners)
+			object Closure(object c)
 			{
-				object target = l.Target;
-				if (target is Object) target = map(target);
-				else if (target != null)
-				{
-					var closure = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(target.GetType());
-					foreach (var f in target.GetType().GetFields())
-						f.SetValue(closure, map(f.GetValue(target)));
-					target = closure;
-				}
-				copy.listeners.Add((UnityAction)Delegate.CreateDelegate(typeof(UnityAction), target, l.Method));
+				if (c == null || c.GetType().GetCustomAttributes(typeof(System.Runtime.CompilerServices.CompilerGeneratedAttribute), false).Length == 0) return map(c);
+				var clone = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(c.GetType());
+				foreach (var f in c.GetType().GetFields())
+					f.SetValue(clone, Closure(f.GetValue(c)));
+				return clone;
 			}
+			foreach (var l in listeners)
+				copy.listeners.Add((UnityAction)Delegate.CreateDelegate(typeof(UnityAction), Closure(l.Target), l.Method));
 			return copy;
 		}
 		public void Invoke()

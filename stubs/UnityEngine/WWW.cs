@@ -12,6 +12,8 @@ namespace UnityEngine
 	public class WWW
 	{
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(5) };
+		/// <summary>Every address asked for, in order (the tests read it).</summary>
+		internal static readonly System.Collections.Generic.List<string> requests = new System.Collections.Generic.List<string>();
 		readonly int frame = Engine.frameCount;
 		readonly Task fetch;
 		byte[] bytes;
@@ -34,6 +36,7 @@ namespace UnityEngine
 		public WWW(string url)
 		{
 			this.url = url;
+			requests.Add(url);
 			var folder = Environment.GetEnvironmentVariable("GAME_WEB");
 			var uri = new Uri(url);
 			if (Directory.Exists(folder ?? ""))

@@ -1,0 +1,1 @@
+{"geoplugin_status":200,"geoplugin_city":"Berlin","geoplugin_countryCode":"DE","geoplugin_countryName":"Germany","geoplugin_continentCode":"EU","geoplugin_latitude":"52.5200","geoplugin_longitude":"13.4050","geoplugin_timezone":"Europe/Berlin"}
