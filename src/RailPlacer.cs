@@ -11,7 +11,7 @@ using UnityEditor;
 public class RailPlacer : MonoBehaviour
 {
 
-    private List<Transform> Rails = new List<Transform>();
+    [SerializeField] private List<Transform> Rails = new List<Transform>();
 
     
 
