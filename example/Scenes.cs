@@ -195,6 +195,33 @@ static partial class Scenes
 		Go("MasterBuild").AddComponent<MasterBuild>().isMasterBuild = Option == "master";
 		Go("AnalyticsScreen").AddComponent<AnalyticsScreen>();
 
+		var daily = Go("DailyRewardManager").AddComponent<DailyRewardManager>();
+		var dailyButton = Btn("DailyReward", main, daily.ShowPopup, "Daily reward");
+		daily.CG = dailyButton.gameObject.AddComponent<CanvasGroup>();
+		daily.Timer = Ui("Timer", dailyButton.transform);
+		daily.T1 = Label("TimeLeft", daily.Timer.transform);
+		var popup = (daily.DailyRewardPoup = Hidden(Ui("DailyRewardPopup", null))).transform;
+		daily.RewardButtons = new List<DailyRewardButton>();
+		for (int d = 1; d <= 5; d++)
+		{
+			var day = Ui("Day" + d, popup, typeof(CanvasGroup)).AddComponent<DailyRewardButton>();
+			day.CG = day.GetComponent<CanvasGroup>();
+			day.DRM = daily;
+			day.is5thDay = d == 5;
+			day.T_Day = Label("DayText" + d, day.transform);
+			day.TReward = Label("DayReward" + d, day.transform);
+			day.TCollected = Label("DayState" + d, day.transform);
+			daily.RewardButtons.Add(day);
+		}
+		Btn("CollectReward", popup, () => daily.CollectDailyReward(false), "Collect");
+		Btn("DoubleReward", popup, daily.OnClick_DoubleRewards, "Double it");
+
+		var offer = Ui("Canvas_C", null).AddComponent<LimitedOfferTimer>();
+		offer.Canvas_C = offer.gameObject;
+		offer.OfferNumber = 1;
+		offer.T1 = Label("OfferTimeLeft", offer.transform);
+		Go("LocalNotificationManager").AddComponent<LocalNotificationManager>();
+
 		var promo = Ui("CrossPromo", null, typeof(CanvasGroup));
 		Ui("PromoImage", promo.transform, typeof(RawImage));
 		Btn("PromoButton", promo.transform, promo.AddComponent<CrossPromo>().goPromoGame, "Play it");

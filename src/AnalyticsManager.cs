@@ -11,10 +11,12 @@ public class AnalyticsManager : MonoBehaviour {
 
     public static void LogScreen_GA(string ScreenName)
     {
+        GoogleAnalyticsV4.instance.LogScreen(ScreenName);
     }
 
     public static void LogEvent_GA(string EventCategory, string EventName,string EventValue)
     {
+        GoogleAnalyticsV4.instance.LogEvent(EventCategory, EventName, EventValue, 0);
     }
     #endregion
 }

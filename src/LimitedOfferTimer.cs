@@ -30,6 +30,17 @@ public class LimitedOfferTimer : MonoBehaviour
 	// Use this for initialization
 	void Start () 
 	{
+        if (!PlayerPrefs.HasKey("Offer" + OfferNumber + "_Year"))
+        {
+            // An offer with no stored end starts now and ends 24 hours later.
+            DateTime end = DateTime.Now.AddHours(24);
+            PlayerPrefs.SetInt("Offer" + OfferNumber + "_Day", end.Day);
+            PlayerPrefs.SetInt("Offer" + OfferNumber + "_Month", end.Month);
+            PlayerPrefs.SetInt("Offer" + OfferNumber + "_Year", end.Year);
+            PlayerPrefs.SetInt("Offer" + OfferNumber + "_Hour", end.Hour);
+            PlayerPrefs.SetInt("Offer" + OfferNumber + "_Minute", end.Minute);
+            PlayerPrefs.Save();
+        }
         int day = PlayerPrefs.GetInt("Offer" + OfferNumber + "_Day");
 		// DT_End starts at DateTime's default, which is day 1 of month 1 of year 1, so day, month
 		// and year are each added minus one; a stored day of 1 adds no days.
