@@ -98,7 +98,7 @@ public static class Player
 	static void Show()
 	{
 		var scene = UnityEngine.SceneManagement.SceneManager.GetActiveScene();
-		Engine.Print($"== scene {scene.buildIndex} {scene.name}, game time {Time.time:0.00} s ==");
+		Engine.Print($"== scene {scene.buildIndex} {scene.name}, game time {Time.time:0.00} s{(Screen.sleepTimeout == SleepTimeout.NeverSleep ? ", screen never sleeps" : "")} ==");
 		foreach (var root in Engine.Objects.Where(g => g.transform.parent == null).ToList()) Show(root, 0);
 		foreach (var url in Engine.opened.Skip(shownUrls)) Engine.Print("opened " + url);
 		shownUrls = Engine.opened.Count;
@@ -110,6 +110,9 @@ public static class Player
 		Describe(go, depth, lines);
 		foreach (var line in lines) Engine.Print(line);
 	}
+
+	static string Properties(Material m) => string.Join(", ", m.properties.Select(p => p.Key + " "
+		+ (p.Value is Texture tx ? tx.name != "" ? tx.name : $"{tx.width}x{tx.height}" : p.Value is float f ? f.ToString("0.###") : p.Value)));
 
 	static void Describe(GameObject go, int depth, List<string> lines)
 	{
@@ -124,6 +127,23 @@ public static class Player
 		if (go.GetComponent<AudioSource>() is AudioSource sound && sound.isPlaying && sound.clip) parts.Add("sound " + sound.clip.name);
 		if (go.GetComponent<Button>() is Button b) parts.Add(b.IsInteractable() ? "[button]" : "[button, not interactable]");
 		if (go.GetComponent<CanvasGroup>() is CanvasGroup g && g.alpha < 1) parts.Add($"alpha {g.alpha:0.0#}");
+		if (go.GetComponent<Text>() is Text font && font.font) parts.Add($"font {font.font.name} {font.fontSize}");
+		var mesh = go.GetComponent<MeshFilter>()?.sharedMesh ?? go.GetComponent<SkinnedMeshRenderer>()?.sharedMesh;
+		if (mesh) parts.Add($"mesh {mesh.vertexCount} verts, bounds {mesh.bounds.center} size {mesh.bounds.size}"
+			+ (mesh.colors is Color[] cs && cs.Length > 0 ? $", colour {new Color(cs.Average(c => c.r), cs.Average(c => c.g), cs.Average(c => c.b), cs.Average(c => c.a))}" : ""));
+		if (go.GetComponent<MeshCollider>() is MeshCollider mc) parts.Add("mesh collider" + (mc.convex ? " convex" : "") + (mc.isTrigger ? " trigger" : ""));
+		if (go.GetComponent<Renderer>() is Renderer r && r.shadowCastingMode == UnityEngine.Rendering.ShadowCastingMode.Off) parts.Add("no shadows");
+		if (go.GetComponent<Renderer>()?.sharedMaterial is Material m && m && m.properties.Count > 0) parts.Add(Properties(m));
+		if (go.GetComponent<Camera>() is Camera cam && go.GetComponent<ImageEffectBase>() && Graphics.material)
+			parts.Add($"cubemap renders {cam.cubemapRenders}, blits {Graphics.blits}, last {Properties(Graphics.material)},");
+		if (go.GetComponent<ParticleSystem>() is ParticleSystem ps) parts.Add(ps.isPlaying ? "particles" : "particles stopped");
+		if (go.GetComponent<Animation>() is Animation anim) parts.AddRange(anim.states.Select(a => $"animation \"{a.Key}\" x{a.Value.speed}"));
+		var off = go.GetComponents<MonoBehaviour>().Where(c => !c.enabled).Select(c => c.GetType().Name).ToArray();
+		if (off.Length > 0) parts.Add("off: " + string.Join(", ", off));
+		var t = go.transform;
+		if (parts.Count > 0 && t.localPosition != Vector3.zero) parts.Add("at " + t.localPosition);
+		if (parts.Count > 0 && t.localEulerAngles != Vector3.zero) parts.Add("rot " + t.localEulerAngles);
+		if (parts.Count > 0 && t.localScale != Vector3.one) parts.Add($"scale ({t.localScale.x:0.00}, {t.localScale.y:0.00}, {t.localScale.z:0.00})");
 		var children = new List<string>();
 		for (int i = 0; i < go.transform.childCount; i++) Describe(go.transform.GetChild(i).gameObject, depth + 1, children);
 		if (parts.Count > 0 || children.Count > 0)

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 
 public class createlevel : MonoBehaviour {
@@ -76,6 +77,7 @@ public class createlevel : MonoBehaviour {
 		
 		if(PlayerCar.puntos != null)
 			return;
+		PlayerCar.puntos = new List<Vector3>();
 			
         string[] lineas;
 		if(Resources.Load(realWorldName + "_Puntos") != null)
@@ -88,7 +90,7 @@ public class createlevel : MonoBehaviour {
             string contenidodelareaportal=string.Empty;
             for (int i = 0; i < 15000; i+=50)
             {
-                contenidodelareaportal = "" + i + ",0,0" + "\n";
+                contenidodelareaportal += "" + i + ",0,0" + "\n";
             }
             lineas = contenidodelareaportal.Split('\n');
         }

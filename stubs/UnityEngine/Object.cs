@@ -116,6 +116,7 @@ namespace UnityEngine
 
 		public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
 		public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
+		public T[] GetComponents<T>() => components.OfType<T>().ToArray();
 		public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
 		public T[] GetComponentsInChildren<T>()
 		{

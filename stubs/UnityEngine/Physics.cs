@@ -1,6 +1,6 @@
 // Stand-in for the engine's physics (UnityEngine), plain: rigidbodies integrate forces and torques
 // (no gravity, no collision response), colliders are tested by their world bounds for trigger and
-// collision messages, and rays are tested against those bounds.
+// collision messages, and rays are tested against those bounds (mesh colliders: against their triangles).
 using System.Collections.Generic;
 using System.Linq;
 
@@ -188,9 +188,10 @@ namespace UnityEngine
 			var hits = new List<RaycastHit>();
 			foreach (var c in Colliders())
 			{
-				var b = c.bounds;
-				if (Slab(origin, dir, b, out float t) && t <= maxDistance)
-					hits.Add(new RaycastHit { collider = c, point = origin + dir * t, distance = t, triangleIndex = -1 });
+				int triangle = -1;
+				bool hit = c is MeshCollider m ? Triangles(m, origin, dir, out float t, out triangle) : Slab(origin, dir, c.bounds, out t);
+				if (hit && t <= maxDistance)
+					hits.Add(new RaycastHit { collider = c, point = origin + dir * t, distance = t, triangleIndex = triangle });
 			}
 			return hits.OrderBy(h => h.distance).ToArray();
 		}
@@ -204,6 +205,25 @@ namespace UnityEngine
 		}
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit) => Raycast(origin, direction, out hit, float.MaxValue, -1);
 		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) => Raycast(origin, direction, out _, maxDistance, -1);
+
+		/// <summary>The nearest triangle of the collider's mesh that the ray crosses, and its index.</summary>
+		static bool Triangles(MeshCollider c, Vector3 o, Vector3 d, out float enter, out int index)
+		{
+			var mesh = c.sharedMesh ?? c.GetComponent<MeshFilter>()?.mesh;
+			var v = mesh == null ? new Vector3[0] : mesh.vertices.Select(c.transform.TransformPoint).ToArray();
+			var t = mesh == null ? new int[0] : mesh.triangles;
+			enter = float.MaxValue;
+			index = -1;
+			for (int i = 0; i + 2 < t.Length; i += 3)
+			{
+				Vector3 a = v[t[i]], e1 = v[t[i + 1]] - a, e2 = v[t[i + 2]] - a, p = Vector3.Cross(d, e2), s = o - a, q = Vector3.Cross(s, e1);
+				float det = Vector3.Dot(e1, p);
+				if (System.Math.Abs(det) < 1e-8f) continue;
+				float u = Vector3.Dot(s, p) / det, w = Vector3.Dot(d, q) / det, dist = Vector3.Dot(e2, q) / det;
+				if (u >= 0 && w >= 0 && u + w <= 1 && dist > 1e-4f && dist < enter) { enter = dist; index = i / 3; }
+			}
+			return index >= 0;
+		}
 
 		static bool Slab(Vector3 o, Vector3 d, Bounds b, out float enter)
 		{

@@ -54,7 +54,7 @@ namespace UnityEngine
 		public Shader shader;
 		public Texture mainTexture;
 		public int renderQueue = 2000;
-		internal readonly Dictionary<string, object> properties = new Dictionary<string, object>();
+		public readonly Dictionary<string, object> properties = new Dictionary<string, object>();
 		public Material(Shader shader) { this.shader = shader; }
 		public Material(Material source)
 		{
@@ -166,7 +166,13 @@ namespace UnityEngine
 	public static class Graphics
 	{
 		public static int blits;
-		public static void Blit(Texture source, RenderTexture dest, Material mat) => blits++;
+		/// <summary>The material of the last blit.</summary>
+		public static Material material;
+		public static void Blit(Texture source, RenderTexture dest, Material mat)
+		{
+			blits++;
+			material = mat;
+		}
 	}
 
 	public class AudioClip : Object
