@@ -110,12 +110,13 @@ public class TrackTests
 		Start("2 tools");
 		Do("wait 0.4");
 		var video = Find("Video_Coins").transform;
-		float x = Find("Shine").transform.position.x;
+		var shine = video.GetComponent<ShineScript>().ImShine;
+		float x = shine.position.x;
 		Assert.True(video.localScale.x > 1.15f);
 		Assert.NotNull(video.GetComponent<Check_RewardedVideo>());
 		Do("wait 0.5");
 		Assert.True(video.localScale.x < 1.05f);
-		Assert.True(Find("Shine").transform.position.x > x);
+		Assert.True(shine.position.x > x);
 		Assert.Equal(82.5f, Find("Coin").transform.eulerAngles.y, 1);
 		Camera.main.transform.Rotate(0, 45, 0);
 		Do("wait 0.05");
