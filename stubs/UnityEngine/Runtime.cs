@@ -107,9 +107,7 @@ namespace UnityEngine
 
 	public enum KeyCode
 	{
-		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276
+		None = 0, Return = 13, Escape = 27, Space = 32, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276
 	}
 
 	/// <summary>Fed by the player's commands: one touch (and the mouse) at a time, keys over one frame.</summary>
@@ -125,9 +123,7 @@ namespace UnityEngine
 		public static Touch[] touches => pressed ? new[] { new Touch { position = mousePosition } } : new Touch[0];
 
 		public static bool GetKeyUp(KeyCode key) => keys.Contains(key);
-		public static bool GetKeyDown(KeyCode key) => keys.Contains(key);
 		public static bool GetMouseButtonDown(int button) => button == 0 && pressed && !wasPressed;
-		public static bool GetMouseButton(int button) => button == 0 && pressed;
 
 		/// <summary>Arrow keys, or a touch's offset from the centre of the screen.</summary>
 		public static float GetAxis(string axis)
@@ -188,7 +184,7 @@ namespace UnityEngine
 		public static void SetQualityLevel(int index) => level = Mathf.Clamp(index, 0, 5);
 	}
 
-	/// <summary>Ints, floats and strings in memory, written to the file GAME_PREFS (default PlayerPrefs.txt)
+	/// <summary>Ints and floats in memory, written to the file GAME_PREFS (default PlayerPrefs.txt)
 	/// on Save and at quit.</summary>
 	public static class PlayerPrefs
 	{
@@ -203,24 +199,20 @@ namespace UnityEngine
 			{
 				var p = line.Split('\t');
 				if (p.Length < 3) continue;
-				values[p[1]] = p[0] == "int" ? int.Parse(p[2], CultureInfo.InvariantCulture)
-					: p[0] == "float" ? float.Parse(p[2], CultureInfo.InvariantCulture) : (object)Uri.UnescapeDataString(p[2]);
+				values[p[1]] = p[0] == "int" ? int.Parse(p[2], CultureInfo.InvariantCulture) : (object)float.Parse(p[2], CultureInfo.InvariantCulture);
 			}
 		}
 
 		public static void Save() => System.IO.File.WriteAllLines(File, values.OrderBy(v => v.Key, StringComparer.Ordinal).Select(v =>
-			(v.Value is int ? "int" : v.Value is float ? "float" : "string") + "\t" + v.Key + "\t" +
-			(v.Value is string s ? Uri.EscapeDataString(s) : ((IFormattable)v.Value).ToString(null, CultureInfo.InvariantCulture))));
+			(v.Value is int ? "int" : "float") + "\t" + v.Key + "\t" + ((IFormattable)v.Value).ToString(null, CultureInfo.InvariantCulture)));
 
 		public static IEnumerable<string> Lines => values.OrderBy(v => v.Key, StringComparer.Ordinal)
 			.Select(v => v.Key + " = " + (v.Value is float f ? f.ToString(CultureInfo.InvariantCulture) : v.Value));
 
 		public static int GetInt(string key, int defaultValue = 0) => values.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
 		public static float GetFloat(string key, float defaultValue = 0) => values.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
-		public static string GetString(string key, string defaultValue = "") => values.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
 		public static void SetInt(string key, int value) => values[key] = value;
 		public static void SetFloat(string key, float value) => values[key] = value;
-		public static void SetString(string key, string value) => values[key] = value;
 		public static bool HasKey(string key) => values.ContainsKey(key);
 		public static void DeleteAll() => values.Clear();
 	}
