@@ -214,7 +214,7 @@ static partial class Scenes
 			daily.RewardButtons.Add(day);
 		}
 		Btn("CollectReward", popup, () => daily.CollectDailyReward(false), "Collect");
-		Btn("DoubleReward", popup, daily.OnClick_DoubleRewards, "Double it");
+		Shine(Btn("Video_DoubleReward", popup, daily.OnClick_DoubleRewards, "Double it"));
 
 		var offer = Ui("Canvas_C", null).AddComponent<LimitedOfferTimer>();
 		offer.Canvas_C = offer.gameObject;

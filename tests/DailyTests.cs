@@ -56,7 +56,7 @@ public class DailyTests
 	public void TheDoubledRewardGivesTwice()
 	{
 		Start("1", LastReward(DateTime.Now.AddDays(-1)).Append("CollectedRewards=1").ToArray());
-		Do("wait 2.5", "click DailyReward", "click DoubleReward", "wait 0.3");
+		Do("wait 2.5", "click DailyReward", "click Video_DoubleReward", "wait 0.3");
 		Assert.Equal(150, Pref("Current_Money"));
 		Assert.True(Logged("Analytics: event DailyRewards / Doubled / Day_02"));
 	}
