@@ -150,9 +150,10 @@ public class MenuTests
 	{
 		Start("1");
 		Do("wait 0.1");
-		int clicks = Find("Loading_Manager").GetComponent<AudioSource>().plays;
-		Do("click StoreButton", "wait 1");
-		Assert.Equal(clicks + 1, Find("Loading_Manager").GetComponent<AudioSource>().plays);
+		Assert.False(Find("Loading_Manager").GetComponent<AudioSource>().isPlaying);
+		Do("click StoreButton");
+		Assert.True(Find("Loading_Manager").GetComponent<AudioSource>().isPlaying);
+		Do("wait 1");
 		Assert.True(Shown("Loading_Screen"));
 		float fill = Find("FillBar").GetComponent<Image>().fillAmount;
 		Assert.InRange(fill, 0.1f, 0.9f);

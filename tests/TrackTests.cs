@@ -55,7 +55,7 @@ public class TrackTests
 	[Fact]
 	public void MatrixScaleAndDeterminant()
 	{
-		var mirrored = new Matrix4x4 { m00 = -2, m11 = 3, m12 = 4, m21 = -4, m22 = 3, m33 = 1 };
+		var mirrored = new Matrix4x4 { m00 = -2, m11 = 3, m12 = 4, m21 = -4, m22 = 3 };
 		Assert.Equal(-50, mirrored.GetDeterminant());
 		Assert.Equal(new Vector3(2, 5, 5), mirrored.GetScale());
 	}

@@ -18,16 +18,8 @@ namespace GoogleMobileAds.Api
 		}
 	}
 
-	public class AdFailedToLoadEventArgs : EventArgs
-	{
-		public string Message;
-	}
-
-	public class Reward : EventArgs
-	{
-		public string Type = "coins";
-		public double Amount = 1;
-	}
+	public class AdFailedToLoadEventArgs : EventArgs { }
+	public class Reward : EventArgs { }
 
 	static class TestAds
 	{
@@ -70,7 +62,7 @@ namespace GoogleMobileAds.Api
 			if (TestAds.Fails)
 			{
 				loaded = false;
-				OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "No fill" });
+				OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs());
 				return;
 			}
 			loaded = true;

@@ -7,10 +7,10 @@ using System.Linq;
 
 namespace UnityEngine.Purchasing
 {
-	public enum ProductType { Consumable, NonConsumable, Subscription }
-	public enum PurchaseProcessingResult { Complete, Pending }
-	public enum PurchaseFailureReason { PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown }
-	public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
+	public enum ProductType { Consumable, NonConsumable }
+	public enum PurchaseProcessingResult { Complete }
+	public enum PurchaseFailureReason { PaymentDeclined }
+	public enum InitializationFailureReason { PurchasingUnavailable }
 
 	public interface IPurchasingModule { }
 	public interface IExtensionProvider { }
@@ -29,7 +29,6 @@ namespace UnityEngine.Purchasing
 	public class Product
 	{
 		public ProductDefinition definition;
-		public bool availableToPurchase = true;
 	}
 
 	public class ProductCollection

@@ -78,7 +78,6 @@ namespace UnityEngine
 		public bool isStatic;
 		public Transform transform { get; private set; }
 
-		public GameObject() : this("New Game Object") { }
 		/// <summary>As in the engine, RectTransform among the types makes it a UI object.</summary>
 		public GameObject(string name, params Type[] types)
 		{
@@ -160,9 +159,7 @@ namespace UnityEngine
 		public GameObject gameObject => owner;
 		public Transform transform => owner.transform;
 		public override string name { get => owner.name; set => owner.name = value; }
-		public string tag { get => owner.tag; set => owner.tag = value; }
 		public bool CompareTag(string t) => owner.tag == t;
-		public Component GetComponent(Type type) => owner.GetComponent(type);
 		public T GetComponent<T>() => owner.GetComponent<T>();
 		public T GetComponentInChildren<T>() => owner.GetComponentInChildren<T>();
 		public T[] GetComponentsInChildren<T>() => owner.GetComponentsInChildren<T>();
@@ -282,7 +279,7 @@ namespace UnityEngine
 		public Vector2 sizeDelta;
 	}
 
-	public enum HideFlags { None = 0, HideInHierarchy = 1, DontSave = 52 }
+	public enum HideFlags { None }
 
 	[AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }

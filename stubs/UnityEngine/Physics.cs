@@ -69,7 +69,6 @@ namespace UnityEngine
 	public class Collider : Component
 	{
 		public bool isTrigger;
-		public bool enabled = true;
 		internal virtual Bounds Local => new Bounds(Vector3.zero, Vector3.one);
 		public Bounds bounds => Local.Through(transform);
 	}
@@ -125,7 +124,7 @@ namespace UnityEngine
 		static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
 		internal static void Clear() => touching.Clear();
-		static List<Collider> Colliders() => Object.FindObjectsOfType<Collider>().Where(c => c.enabled).ToList();
+		static List<Collider> Colliders() => Object.FindObjectsOfType<Collider>().ToList();
 		static bool Moves(Collider c) => c.GetComponentInParent<Rigidbody>() != null || c is CharacterController;
 
 		internal static void Step(float dt)

@@ -128,7 +128,6 @@ namespace UnityEngine
 
 	public class Renderer : Component
 	{
-		public bool enabled = true;
 		public Material sharedMaterial;
 		public Material[] sharedMaterials => new[] { sharedMaterial };
 		public Rendering.ShadowCastingMode shadowCastingMode = Rendering.ShadowCastingMode.On;
@@ -193,10 +192,9 @@ namespace UnityEngine
 		public float spatialBlend;
 		bool playing;
 		float playedAt;
-		public int plays;
 		/// <summary>Playing until Stop, or until its clip's length has passed.</summary>
 		public bool isPlaying => playing && (clip == null || clip.length <= 0 || Time.time < playedAt + clip.length);
-		public void Play() { playing = true; playedAt = Time.time; plays++; }
+		public void Play() { playing = true; playedAt = Time.time; }
 		public void Stop() => playing = false;
 	}
 
@@ -271,7 +269,6 @@ namespace UnityEngine
 	{
 		float alpha = 1;
 		public float GetAlpha() => alpha;
-		public void SetAlpha(float a) => alpha = a;
 	}
 }
 

@@ -82,10 +82,7 @@ namespace UnityEngine.UI
 		public Events.UnityEvent onClick = new Events.UnityEvent();
 	}
 
-	public class InputField : Selectable
-	{
-		public string text = "";
-	}
+	public class InputField : Selectable { }
 
 	/// <summary>Hits the graphics below it whose box (anchored position ± half the size, in pixels) holds the point.</summary>
 	public class GraphicRaycaster : Behaviour
