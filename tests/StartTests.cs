@@ -18,7 +18,7 @@ public class StartTests
 	[Fact]
 	public void EveryScenePlaysWithoutException()
 	{
-		foreach (var scene in Enumerable.Range(0, 33).Select(i => i.ToString()).Append("loading"))
+		foreach (var scene in Enumerable.Range(0, 33).Select(i => i.ToString()).Append("loading").Append("levels"))
 		{
 			Start(scene);
 			Do("wait 3");
