@@ -113,21 +113,18 @@ public class CountryData
 
 	public string GetContinentName(string countryCode)
 	{
-		for (int i = 0; i < countries.Count; i++)
-		{
-			if (countries[i].countryCode == countryCode)
-				return countries[i].continentName;
-		}
-		return string.Empty;
+		CountryInfo info = Find(countryCode);
+		return info == null ? string.Empty : info.continentName;
 	}
 
 	public string GetCountryName(string countryCode)
 	{
-		for (int i = 0; i < countries.Count; i++)
-		{
-			if (countries[i].countryCode == countryCode)
-				return countries[i].countryName;
-		}
-		return string.Empty;
+		CountryInfo info = Find(countryCode);
+		return info == null ? string.Empty : info.countryName;
+	}
+
+	CountryInfo Find(string countryCode)
+	{
+		return countries.Find(c => c.countryCode == countryCode);
 	}
 }
