@@ -20,7 +20,7 @@ public static class Player
 		registered = true;
 		Scenes.Option = option;
 		shownUrls = 0;
-		Engine.Start(scene);
+		Engine.Start(scene, scene == "0" || scene == "boot" ? null : Scenes.Lasting);
 	}
 
 	public static void Main(string[] args)

@@ -53,9 +53,12 @@ static partial class Scenes
 		return go.GetComponent<Camera>();
 	}
 
-	static Loading_Manager LoadingManager()
+	/// <summary>The boot scene's one lasting object (DontDestroy_OnLOad): the Loading_Manager with its
+	/// screens, and the ad and purchase services that point at it or keep one instance. No other scene
+	/// builds it; a start in another scene makes it first, as the boot scene would have left it.</summary>
+	public static void Lasting()
 	{
-		var go = Ui("Loading_Manager", null, typeof(AudioSource));
+		var go = Ui("Loading_Manager", null, typeof(AudioSource), typeof(DontDestroy_OnLOad));
 		go.GetComponent<AudioSource>().clip = new AudioClip { name = "Click", length = 0.2f };
 		var lm = go.AddComponent<Loading_Manager>();
 		lm.Loading_Screen = Ui("Loading_Screen", go.transform);
@@ -67,19 +70,14 @@ static partial class Scenes
 		Btn("RateGame", rate.transform, lm.RateGame, "Rate");
 		Btn("CloseRateGame", rate.transform, lm.CloseRateGame, "Close");
 		Set(lm, "RateGamePanel", rate);
-		return lm;
-	}
 
-	/// <summary>The ad and purchase objects of the scenes that show ads and purchase buttons.</summary>
-	static void Services(Loading_Manager lm)
-	{
-		var go = Go("Services");
-		var ad = go.AddComponent<Ad>();
+		var services = Go("Services", go.transform);
+		var ad = services.AddComponent<Ad>();
 		ad.LM = lm;
-		ad.T = Label("AdLog", go.transform);
+		ad.T = Label("AdLog", services.transform);
 		ad.EnableLogs = true;
-		go.AddComponent<Ad_Rewarded>();
-		go.AddComponent<Unity_IAP>();
+		services.AddComponent<Ad_Rewarded>();
+		services.AddComponent<Unity_IAP>();
 	}
 
 	static GameObject MoreGamesCanvas() => Engine.Prefab("Canvas_MoreGames", go =>
@@ -117,7 +115,7 @@ static partial class Scenes
 	static void Boot()
 	{
 		MainCamera().gameObject.AddComponent<GUILayer>().enabled = false;
-		LoadingManager();
+		Lasting();
 		var version = Go("VersionCheck").AddComponent<changeScene>();
 		version.UpdateGamePanel = Ui("UpdateGamePanel", null);
 		Label("UpdateText", version.UpdateGamePanel.transform, "A new version is available");
@@ -136,8 +134,6 @@ static partial class Scenes
 	static void Menu()
 	{
 		MainCamera();
-		var lm = LoadingManager();
-		Services(lm);
 		var mm = Go("MainMenu").AddComponent<MainMenu>();
 		var main = (mm.Panel_Main_Menu = Ui("Panel_Main_Menu", null)).transform;
 		Btn("Play", main, mm.On_Play, "Play");
@@ -234,8 +230,6 @@ static partial class Scenes
 		MainCamera();
 		var sun = Go("Sun").transform;
 		sun.rotation = Quaternion.Euler(50, -30, 0);
-		var lm = LoadingManager();
-		Services(lm);
 		MoreGamesData();
 
 		var gmObject = Go("GameManager");
@@ -432,8 +426,6 @@ static partial class Scenes
 	{
 		var cam = MainCamera();
 		var store = cam.gameObject.AddComponent<global::Store>();
-		var lm = LoadingManager();
-		Services(lm);
 		MoreGamesData();
 		var ui = Ui("StoreUI", null).transform;
 		store.rATV = Renderer<MeshRenderer>("KartPreview", null);
@@ -462,10 +454,9 @@ static partial class Scenes
 		Btn("Get500Coins", ui, store.Get500Coins, "500 coins");
 		Btn("Get1000Coins", ui, store.Get1000Coins, "1000 coins");
 		Btn("Add250", ui, store.Add_250_Extra_Coins, "+250");
-		store.ButtonPlay = Btn("PlayButton", ui, store.GoToLevel, "Play").gameObject;
+		store.ButtonPlay = Btn("PlayButton", ui, store.On_MainMenu, "Play").gameObject;
 		store.ButtonRace = Btn("RaceButton", ui, store.GoToLevel, "Race").gameObject;
 		Btn("MoreGames", ui, store.MoreGamesClick, "More games");
-		Btn("MainMenuButton", ui, store.On_MainMenu, "Menu");
 		var coins = Label("Coins", ui);
 		coins.gameObject.AddComponent<ShowMoney>().T = coins;
 

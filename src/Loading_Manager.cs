@@ -139,6 +139,7 @@ public class Loading_Manager : MonoBehaviour {
         {
             Loading_Screen.SetActive (false);
             Button_Screen.SetActive (false);
+            if (LevelsPlayed > 0 && PlayerPrefs.GetInt ("RatedGame", 0) == 0) RateGamePanel.SetActive (true);
         }
     }
 

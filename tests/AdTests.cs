@@ -73,15 +73,13 @@ public class AdTests
 	[Fact]
 	public void StartingALevelShowsTheInterstitial()
 	{
-		Start("32", null, "GAME_PLATFORM=Android");
-		Store.LevelToLoad = 2;
-		Do("wait 1", "click PlayButton");
+		Start("1", null, "GAME_PLATFORM=Android");
+		RaceByTheStore();
 		Assert.True(Until(() => Logged("Ad: interstitial shown"), 8));
 		Assert.False(Shown("Black_Screen"));
 		Assert.Contains("Showing interstitial : Arcade", Text("AdLog"));
-		Start("32");
-		Store.LevelToLoad = 2;
-		Do("wait 1", "click PlayButton");
+		Start("1");
+		RaceByTheStore();
 		Assert.True(Until(() => Logged("Show Interstitial() called : Arcade"), 8));
 		Assert.False(Logged("Ad: interstitial shown"));
 	}
@@ -89,9 +87,8 @@ public class AdTests
 	[Fact]
 	public void NoAdsBoughtShowsNoInterstitial()
 	{
-		Start("32", new[] { "Purchase_No_Ads=1" }, "GAME_PLATFORM=Android");
-		Store.LevelToLoad = 2;
-		Do("wait 1", "click PlayButton");
+		Start("1", new[] { "Purchase_No_Ads=1" }, "GAME_PLATFORM=Android");
+		RaceByTheStore();
 		Assert.True(Until(() => Scene == "Level_1_1", 8));
 		Do("wait 0.1");
 		Assert.False(Logged("Ad: interstitial shown"));

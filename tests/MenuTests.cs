@@ -49,32 +49,55 @@ public class MenuTests
 		Assert.True(Shown("Panel_Level_Selection") && !Shown("Panel_Main_Menu"));
 		Do("click Back");
 		Assert.True(Shown("Panel_Main_Menu") && !Shown("Panel_Level_Selection"));
-		Start("32");
-		Do("wait 0.1", "click MainMenuButton", "wait 6");
-		Assert.Equal("menu", Scene);
-		Assert.True(Shown("Panel_Level_Selection"));
 	}
 
 	[Fact]
-	public void ALevelIsPlayedByWayOfTheStore()
+	public void TheStoreShowsRaceForAChosenLevelAndPlayOtherwise()
 	{
 		Start("1", new[] { "World_1_Levels=1" });
-		Do("wait 0.1", "click Play", "click W1L2", "wait 6");
+		RaceByTheStore("W1L2");
+		Assert.False(Shown("PlayButton"));
+		Assert.True(Until(() => Scene == "Level_1_2", 8));
+		// The finish menu's Next: the store, Race, the next level.
+		Do("wait 1");
+		GameManager.gamemanager.FinishMenu.SetActive(true);
+		Do("click Next", "wait 6");
 		Assert.Equal("store", Scene);
-		Assert.Equal(3, Store.LevelToLoad);
-		GameManager.isStarted = false;
-		Do("click MainMenuButton", "wait 6");
+		Do("click RaceButton", "wait 6");
+		Assert.Equal("Level_1_3", Scene);
+		// From the menu's Store: Play, the level map, whose click loads the level straight away.
+		Start("1", new[] { "World_1_Levels=1" });
+		Do("wait 0.1", "click StoreButton", "wait 6");
+		Assert.False(Shown("RaceButton"));
+		Do("click PlayButton", "wait 6");
 		Assert.Equal("menu", Scene);
 		Assert.True(Shown("Panel_Level_Selection"));
 		Do("click W1L2", "wait 6");
 		Assert.Equal("Level_1_2", Scene);
-		Assert.True(GameManager.isStarted);
 		Start("1", new[] { "World_1_Levels=1" });
 		Do("wait 0.1", "click DirectPlay", "wait 6");
 		Assert.Equal(3, Store.LevelToLoad);
-		Do("click MainMenuButton", "wait 6", "click Back", "click StoreButton", "wait 6");
+		Assert.True(Shown("RaceButton"));
+	}
+
+	[Fact]
+	public void TheRateGamePanelFollowsAPlayedLevelUntilRated()
+	{
+		Start("1");
+		RaceByTheStore();
+		Do("wait 6", "click PauseButton", "click PauseStore", "wait 6");
 		Assert.Equal("store", Scene);
-		Assert.False(Store.PlayReady);
+		Assert.True(Shown("RateGamePanel"));
+		Do("click CloseRateGame");
+		Assert.False(Shown("RateGamePanel"));
+		Do("click PlayButton", "wait 6");
+		Do("click RateGame");
+		Assert.Equal(1, Pref("RatedGame"));
+		Assert.Contains("http://play.google.com/store/apps/details?id=com.example.kart", Engine.opened);
+		Assert.False(Shown("RateGamePanel"));
+		Do("click W1L1", "wait 6", "click PauseButton", "click PauseStore", "wait 6");
+		Assert.Equal("store", Scene);
+		Assert.False(Shown("RateGamePanel"));
 	}
 
 	[Fact]
@@ -160,11 +183,8 @@ public class MenuTests
 		Assert.Equal(Mathf.Round(fill * 100) + " %", Text("Status"));
 		Assert.True(Until(() => Text("Status") == "Finished!"));
 		Assert.Equal("menu", Scene);
-		Do("wait 0.5");
+		Do("wait 0.1");
 		Assert.Equal("store", Scene);
-		Do("send Loading_Manager RateGame");
-		Assert.Equal(1, Pref("RatedGame"));
-		Assert.Contains("http://play.google.com/store/apps/details?id=com.example.kart", Engine.opened);
-		Assert.True(Logged("store"));
+		Assert.False(Shown("RateGamePanel"));
 	}
 }

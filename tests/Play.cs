@@ -68,6 +68,9 @@ static class Play
 		return condition();
 	}
 
+	/// <summary>The player's way into a level: the map, the level's button, then the store's Race.</summary>
+	public static void RaceByTheStore(string level = "W1L1") => Do("wait 0.1", "click Play", "click " + level, "wait 6", "click RaceButton");
+
 	public static void Do(params string[] commands)
 	{
 		foreach (var c in commands) Player.Exec(c);

@@ -47,7 +47,7 @@ public class PurchaseTests
 		Assert.False(Shown("UnlockAll"));
 		Assert.Equal(1, Pref("Atv_Bought_8"));
 		Assert.Equal(1, Pref("Player_Bought_19"));
-		Do("click MainMenuButton", "wait 6");
+		Do("click PlayButton", "wait 6");
 		Assert.False(Interactable("SpecialDeal"));
 	}
 

@@ -52,6 +52,18 @@ public class RaceTests
 	}
 
 	[Fact]
+	public void ARaceReachedByTheStoreCountsDownByItself()
+	{
+		Start("1");
+		RaceByTheStore();
+		Assert.True(Until(() => Scene == "Level_1_1", 8));
+		Do("wait 6");
+		Assert.False(Shown("Loading_Screen"));
+		Assert.True(GameManager.count < 0);
+		Assert.True(Car(3).mySpeed > 5);
+	}
+
+	[Fact]
 	public void CarsDriveSkinnedAndSoundTheirGear()
 	{
 		Race("7", "Selected_ATV_Skin=4", "Selected_Player_Skin=2");

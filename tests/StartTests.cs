@@ -13,6 +13,7 @@ public class StartTests
 		Do("wait 8");
 		Assert.Equal("menu", Scene);
 		Assert.True(Shown("Panel_Main_Menu"));
+		Assert.Single(Object.FindObjectsOfType<Loading_Manager>());
 	}
 
 	[Fact]

@@ -98,21 +98,13 @@ public class StoreTests
 	}
 
 	[Fact]
-	public void CoinsAndNavigation()
+	public void CoinsAreAdded()
 	{
 		Start("32", new[] { "Current_Money=10" });
 		Do("wait 0.1", "click Add250", "wait 0.1");
 		Assert.Equal(260, Pref("Current_Money"));
 		Assert.Equal("You Have : 260 coins", Text("StoreMoney"));
 		Assert.Equal("260 Coins", Text("Coins"));
-		Assert.True(Shown("PlayButton"));
-		Store.LevelToLoad = 4;
-		Do("click PlayButton", "wait 6");
-		Assert.Equal("Level_1_3", Scene);
-		Start("32");
-		Do("wait 0.1", "click MainMenuButton", "wait 6");
-		Assert.Equal("menu", Scene);
-		Assert.True(Shown("Panel_Level_Selection"));
 	}
 
 	[Fact]

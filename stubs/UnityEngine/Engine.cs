@@ -83,8 +83,9 @@ namespace UnityEngine
 			return go;
 		}
 
-		/// <summary>Starts the player afresh (objects, time, input, stored prefs) in the named scene.</summary>
-		public static void Start(string scene)
+		/// <summary>Starts the player afresh (objects, time, input, stored prefs) in the named scene, after
+		/// LASTING (the objects an earlier scene would have left kept), when given.</summary>
+		public static void Start(string scene, Action lasting = null)
 		{
 			foreach (var go in objects.ToArray()) MarkDestroyed(go);
 			objects.Clear();
@@ -106,6 +107,11 @@ namespace UnityEngine
 			UnityEngine.EventSystems.EventSystem.Reset();
 			var entry = Find(scene ?? "0");
 			if (entry == null) throw new ArgumentException("no scene " + scene + " in the build list");
+			if (lasting != null)
+			{
+				LoadNow(new Scene { index = -1, build = lasting });
+				foreach (var go in objects) go.keep = true;
+			}
 			LoadNow(entry);
 			Frame();
 		}

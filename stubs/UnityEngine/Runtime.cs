@@ -35,7 +35,7 @@ namespace UnityEngine
 	public class AsyncOperation
 	{
 		internal Engine.Scene scene;
-		float wait;
+		bool allowed;
 		public bool allowSceneActivation = true;
 		public float progress { get; private set; }
 		public bool isDone { get; private set; }
@@ -50,8 +50,8 @@ namespace UnityEngine
 		{
 			progress = Mathf.Min(0.9f, progress + 0.9f * Engine.FrameTime / 0.5f);
 			if (progress < 0.9f || !allowSceneActivation) return;
-			wait += Engine.FrameTime;
-			if (wait >= 0.25f - 1e-5f) Engine.Load(scene);
+			if (allowed) Engine.Load(scene);
+			allowed = true;
 		}
 
 		internal void Done()
