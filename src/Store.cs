@@ -444,7 +444,7 @@ public class Store : MonoBehaviour
         Unity_IAP myIAPManager = FindObjectOfType<Unity_IAP>();
         if (myIAPManager)
         {
-            myIAPManager.BuyNow_World_6();
+            myIAPManager.BuyNow_No_Ads();
         }
     }
 

@@ -49,6 +49,7 @@ using UnityEngine.Purchasing;
     public void BuyNow_Super_Pack() { BuyProductID(SuperPack); }
     public void BuyNow_Exclusive_Set() { BuyProductID(ExclusiveSet); }
     public void BuyNow_World_6() { BuyProductID(UnlockLevel6); }
+    public void BuyNow_No_Ads() { BuyProductID(NoAds); }
     public void BuyNow_UnlockAll() { BuyProductID(UnlockAll); }
 
     void BuyProductID(string productId)
@@ -92,6 +93,8 @@ using UnityEngine.Purchasing;
             store.PurchaseCallBack(Store.PurchasableItems.SuperPack);
         else if (id == ExclusiveSet && store)
             store.PurchaseCallBack(Store.PurchasableItems.Exclusive);
+        else if (id == NoAds && store)
+            store.PurchaseCallBack(Store.PurchasableItems.NoAds);
         else if (id == UnlockLevel6)
         {
             if (menu)

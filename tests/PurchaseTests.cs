@@ -13,7 +13,7 @@ public class PurchaseTests
 		Do("wait 0.1", "click PreviousKart");
 		foreach (var button in new[] { "SuperPack", "ExclusiveKart", "Get500Coins", "Get1000Coins", "NoAds", "UnlockAll" })
 			Do("click " + button, "wait 0.1");
-		foreach (var id in new[] { "getsuperpack", "getexclusiveset", "buy500coins", "buy1000coins", "unlockworld6", "unlockall" })
+		foreach (var id in new[] { "getsuperpack", "getexclusiveset", "buy500coins", "buy1000coins", "removeads", "unlockall" })
 			Assert.True(Logged("Purchase of " + id + " failed: PaymentDeclined"), id);
 		Start("1");
 		Do("wait 0.1", "click Coins500", "click SpecialDeal", "click Play", "click PurchaseLevel6", "wait 0.1");
@@ -29,14 +29,18 @@ public class PurchaseTests
 	{
 		Start("32");
 		UnityPurchasing.paid = true;
-		Do("wait 0.1", "click Get500Coins", "wait 0.1", "click Get1000Coins", "wait 0.1");
+		Do("wait 0.1", "click NoAds", "wait 0.1");
+		Assert.Equal(1, Pref("Purchase_No_Ads"));
+		Assert.False(Shown("NoAds"));
+		Assert.Equal(-999, Pref("Level6Purchase"));
+		Do("click Get500Coins", "wait 0.1", "click Get1000Coins", "wait 0.1");
 		Assert.Equal(1500, Camera.main.GetComponent<Store>().Money);
 		Assert.Equal(1500, Pref("Current_Money"));
 		Do("click SuperPack", "wait 0.1");
 		Assert.Equal(2500, Pref("Current_Money"));
 		Assert.Equal(1, Pref("SuperPack"));
 		Assert.Equal(1, Pref("Purchase_No_Ads"));
-		Assert.False(Shown("SuperPack") || Shown("NoAds"));
+		Assert.False(Shown("SuperPack"));
 		Do("click PreviousKart", "click ExclusiveKart", "wait 0.1");
 		Assert.Equal(1, Pref("Excluisve"));
 		Assert.Equal("Kart 10 Purchased", Text("KartPrice"));
@@ -49,6 +53,9 @@ public class PurchaseTests
 		Assert.Equal(1, Pref("Player_Bought_19"));
 		Do("click PlayButton", "wait 6");
 		Assert.False(Interactable("SpecialDeal"));
+		Do("click W1L1", "wait 6");
+		Assert.Equal("Level_1_1", Scene);
+		Assert.False(Logged("Show Interstitial() called"));
 	}
 
 	[Fact]
