@@ -13,10 +13,7 @@ static partial class Scenes
 		MainCamera();
 		Go("ComienzoDeNiveles").AddComponent<ComienzoDeNiveles>().numeroLevel1 = 2;
 		var ui = Ui("LevelSelect", null, typeof(LevelSelect), typeof(sliderfix), typeof(IAPScript)).transform;
-		var f = ui.gameObject.AddComponent<funcionesUI>();
-		f.moregamesIOS = "https://example.com/more/ios";
-		f.moregamesAndroid = "https://example.com/more/android";
-		f.moregamesWEB = "https://example.com/more/web";
+		var f = Functions(ui.gameObject);
 		Btn("Career", ui, f.Career, "Career");
 		Btn("TimeTrial", ui, f.TimeTrial, "Time trial");
 		Btn("SingleRace", ui, f.singleRace, "Single race");
@@ -37,6 +34,16 @@ static partial class Scenes
 		var back = Img("LoadingBack", ui);
 		back.color = new Color(1, 1, 1, 0);
 		Img("loadingbar", back.transform);
+	}
+
+	/// <summary>The older UI's functions, with the more-games addresses.</summary>
+	static funcionesUI Functions(GameObject go)
+	{
+		var f = go.AddComponent<funcionesUI>();
+		f.moregamesIOS = "https://example.com/more/ios";
+		f.moregamesAndroid = "https://example.com/more/android";
+		f.moregamesWEB = "https://example.com/more/web";
+		return f;
 	}
 
 	static void EditorTools(int world, int number, GameManager gm)

@@ -124,7 +124,8 @@ public static class Player
 			parts.Add("image " + (image.sprite ? image.sprite.name : "-") + (image.fillAmount < 1 ? $" fill {image.fillAmount:0.00}" : ""));
 		if (go.GetComponent<RawImage>() is RawImage raw) parts.Add("texture " + (raw.texture ? raw.texture.name : "-"));
 		if (go.GetComponent<Graphic>() is Graphic graphic && graphic.color.a < 0.01f) parts.Add("(transparent)");
-		if (go.GetComponent<AudioSource>() is AudioSource sound && sound.isPlaying && sound.clip) parts.Add("sound " + sound.clip.name);
+		if (go.GetComponent<AudioSource>() is AudioSource sound && sound.isPlaying && sound.clip)
+			parts.Add("sound " + sound.clip.name + (sound.pitch != 1 ? $" pitch {sound.pitch:0.00}" : "") + (sound.mute ? " muted" : ""));
 		if (go.GetComponent<Button>() is Button b) parts.Add(b.IsInteractable() ? "[button]" : "[button, not interactable]");
 		if (go.GetComponent<CanvasGroup>() is CanvasGroup g && g.alpha < 1) parts.Add($"alpha {g.alpha:0.0#}");
 		if (go.GetComponent<Text>() is Text font && font.font) parts.Add($"font {font.font.name} {font.fontSize}");
@@ -133,10 +134,12 @@ public static class Player
 			+ (mesh.colors is Color[] cs && cs.Length > 0 ? $", colour {new Color(cs.Average(c => c.r), cs.Average(c => c.g), cs.Average(c => c.b), cs.Average(c => c.a))}" : ""));
 		if (go.GetComponent<MeshCollider>() is MeshCollider mc) parts.Add("mesh collider" + (mc.convex ? " convex" : "") + (mc.isTrigger ? " trigger" : ""));
 		if (go.GetComponent<Renderer>() is Renderer r && r.shadowCastingMode == UnityEngine.Rendering.ShadowCastingMode.Off) parts.Add("no shadows");
+		if (go.GetComponent<Renderer>()?.sharedMaterial is Material mt && mt && mt.mainTexture) parts.Add("texture " + mt.mainTexture.name);
 		if (go.GetComponent<Renderer>()?.sharedMaterial is Material m && m && m.properties.Count > 0) parts.Add(Properties(m));
 		if (go.GetComponent<Camera>() is Camera cam && go.GetComponent<ImageEffectBase>() && Graphics.material)
 			parts.Add($"cubemap renders {cam.cubemapRenders}, blits {Graphics.blits}, last {Properties(Graphics.material)},");
 		if (go.GetComponent<ParticleSystem>() is ParticleSystem ps) parts.Add(ps.isPlaying ? "particles" : "particles stopped");
+		if (go.GetComponent<Slider>() is Slider slider) parts.Add($"[slider {slider.minValue:0.##}-{slider.maxValue:0.##} at {slider.value:0.##}]");
 		if (go.GetComponent<Animation>() is Animation anim) parts.AddRange(anim.states.Select(a => $"animation \"{a.Key}\" x{a.Value.speed}"));
 		var off = go.GetComponents<MonoBehaviour>().Where(c => !c.enabled).Select(c => c.GetType().Name).ToArray();
 		if (off.Length > 0) parts.Add("off: " + string.Join(", ", off));

@@ -3,6 +3,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using static Host;
 
@@ -10,7 +11,7 @@ static partial class Scenes
 {
 	/// <summary>The start's option: "race" starts levels in race mode (a finish point) instead of circuit
 	/// mode; "master" ticks the menu's MasterBuild; "reset" ticks the store's resetData; "tools" and
-	/// "editor" add the track-building tools to a level.</summary>
+	/// "editor" add the track-building tools (and "tools" the older in-game controls) to a level.</summary>
 	public static string Option;
 
 	public static void Register()
@@ -259,7 +260,7 @@ static partial class Scenes
 		gm.meta.AddComponent<Goal>();
 
 		// The track: points from the level's file (worlds 1-2) or the spline's children (3-6), and a
-		// road segment under each stretch.
+		// road segment under each stretch, its top where the karts sit.
 		var points = new List<Vector3>();
 		if (world <= 2)
 			foreach (var line in ((TextAsset)Resources.Load("Level_" + world + "_" + number + "_Puntos")).text.Split('\n'))
@@ -286,7 +287,7 @@ static partial class Scenes
 			road.tag = "Road";
 			road.transform.position = (from + to) * 0.5f;
 			road.transform.LookAt(to);
-			Box(road, new Vector3(30, 4, Vector3.Distance(from, to) + 6), true, new Vector3(0, -0.5f, 0));
+			Box(road, new Vector3(30, 4, Vector3.Distance(from, to) + 6), true, new Vector3(0, -2, 0));
 		}
 
 		var cars = Go("_Cars").transform;
@@ -317,6 +318,10 @@ static partial class Scenes
 		Set(gear, "Neutral", Sp("Gear_Neutral"));
 		Set(gear, "Reverse", Sp("Gear_Reverse"));
 		Set(gear, "GearBox", Img("GearBox", pad, Sp("Gear_Neutral")));
+		// The auto-throttle scheme's steering and brake, in the pedals' places, held by touch.
+		Hold("SteerLeft", ui, 170, () => gm.sethorizontal(-1), () => gm.sethorizontal(0));
+		Hold("SteerRight", ui, 420, () => gm.sethorizontal(1), () => gm.sethorizontal(0));
+		Hold("Brake", ui, 1500, () => gm.setvertical(-1), () => gm.setvertical(0));
 
 		var popup = Ui("ControlPanel", null).AddComponent<ControlPopUp>();
 		Btn("ButtonControls", popup.transform, () => popup.SelectControl(true), "Buttons");
@@ -328,6 +333,7 @@ static partial class Scenes
 		Btn("PauseStore", pause.transform, pause.On_Store, "Store");
 		Btn("PauseControls", pause.transform, pause.On_Controls, "Controls");
 		Btn("PauseRestart", pause.transform, pause.On_Restart, "Restart");
+		Btn("PauseMainMenu", pause.transform, um.On_Main_Menu, "Menu");
 		Btn("Pause500", pause.transform, pause.OnClick_500_Coins, "500");
 		Btn("Pause1000", pause.transform, pause.OnClick_1000_Coins, "1000");
 		pause.ButtonUnlockAll = Btn("PauseUnlockAll", pause.transform, pause.OnClick_SpecialDeal, "Unlock").gameObject;
@@ -342,6 +348,7 @@ static partial class Scenes
 		finish.Button25 = Shine(Btn("Video_25_Coins", ft, finish.OnClick_25_Coins, "+25"));
 		finish.Button75 = Shine(Btn("Video_75_Coins", ft, finish.OnClick_75_Coins, "+75"));
 		Btn("FinishStore", ft, finish.OnClick_Store, "Store");
+		Btn("FinishMainMenu", ft, um.On_Main_Menu, "Menu");
 		var offers = Ui("Offers", ft).transform;
 		Btn("Offer500", offers, finish.OnClick_500_Coins, "500");
 		Btn("Offer1000", offers, finish.OnClick_1000_Coins, "1000");
@@ -384,16 +391,36 @@ static partial class Scenes
 		return button.gameObject;
 	}
 
-	static ButtonScript Pedal(string tag, Transform parent, float x, float y)
+	/// <summary>A pedal's box at X,Y on the 1920x1080 layout, with SPRITE.</summary>
+	static GameObject Pad(string name, Transform parent, float x, float y, Sprite sprite = null)
 	{
-		var go = Img(tag + "Pedal", parent).gameObject;
-		go.tag = tag;
+		var go = Img(name, parent, sprite).gameObject;
 		var rect = (RectTransform)go.transform;
 		rect.anchoredPosition = new Vector2(x, y);
 		rect.sizeDelta = new Vector2(200, 150);
+		return go;
+	}
+
+	static ButtonScript Pedal(string tag, Transform parent, float x, float y)
+	{
+		var go = Pad(tag + "Pedal", parent, x, y);
+		go.tag = tag;
 		var bs = go.AddComponent<ButtonScript>();
 		bs.ReferenceResolution = new Vector2(1920, 1080);
 		return bs;
+	}
+
+	/// <summary>A control held by touch, as the scene's event trigger gives it: DOWN as a finger goes down
+	/// on it, UP as the finger is lifted.</summary>
+	static void Hold(string name, Transform parent, float x, UnityEngine.Events.UnityAction down, UnityEngine.Events.UnityAction up)
+	{
+		var trigger = Pad(name, parent, x, 200, Sp(name)).AddComponent<EventTrigger>();
+		foreach (var (id, call) in new[] { (EventTriggerType.PointerDown, down), (EventTriggerType.PointerUp, up) })
+		{
+			var entry = new EventTrigger.Entry { eventID = id };
+			entry.callback.AddListener(call);
+			trigger.triggers.Add(entry);
+		}
 	}
 
 	static void Car(int i, Transform cars, GameManager gm)
@@ -403,7 +430,7 @@ static partial class Scenes
 		car.transform.localPosition = new Vector3(i % 2 == 0 ? -3 : 3, 0, -5 * (i / 2));
 		car.AddComponent<Rigidbody>().angularDrag = 20;
 		Box(car, new Vector3(2, 1, 3), false, new Vector3(0, 0.5f, 0));
-		car.AddComponent<AudioSource>();
+		car.AddComponent<AudioSource>().clip = new AudioClip { name = "Engine" };
 		var skin = car.AddComponent<MySkin>();
 		skin.rATV = Renderer<MeshRenderer>("Body", car.transform);
 		var wheels = new[] { "WheelFL", "WheelFR", "WheelRL", "WheelRR" }.Select(n =>
@@ -416,6 +443,8 @@ static partial class Scenes
 		skin.FLWheel = wheels[0]; skin.BRWheel = wheels[1]; skin.RLWheel = wheels[2]; skin.BLWheel = wheels[3];
 		var driver = Go("Driver", car.transform, typeof(Animator), typeof(AudioSource));
 		driver.AddComponent<PlayerAnimController>();
+		driver.GetComponent<Animator>().clips = new[] { "Hit", "HitLeft", "HitRight", "Landed" }
+			.ToDictionary(t => t, t => new AnimationClip { name = t, length = 1, endEvent = "FinishedAnim" });
 		skin.rPlayer = Renderer<SkinnedMeshRenderer>("DriverBody", driver.transform);
 		var pc = car.AddComponent<PlayerCar>();
 		pc.Human = i == 0;

@@ -1,5 +1,5 @@
-// The image-made track, mesh helpers, camera effects and small components, added to a level by the
-// start option "tools".
+// The image-made track, mesh helpers, camera effects, small components and the older in-game controls,
+// added to a level by the start option "tools".
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -76,6 +76,19 @@ static partial class Scenes
 		help.Locked = true;
 		help.Title = "Sparkles";
 
+		// The older in-game UI: a pause panel with mute, quality, restart and more games, and a throttle
+		// slider (reverse, neutral, forward).
+		var older = Ui("OlderUI", null).transform;
+		Functions(older.gameObject);
+		var panel = Hidden(Ui("OldPausePanel", older));
+		Btn("OldPause", older, () => gm.pause(panel), "Pause");
+		Btn("OldResume", panel.transform, () => gm.pause(panel), "Resume");
+		Btn("Mute", panel.transform, gm.muteF, "Mute");
+		Btn("OldRestart", panel.transform, gm.restart, "Restart");
+		Btn("OldMoreGames", panel.transform, gm.moregames, "More games");
+		Slide("Quality", panel.transform, 540, 5, 3, gm.setquality);
+		Slide("Throttle", older, 1000, 2, 1, gm.setVerticalSlider);
+
 		// The UI: a blinking, shining reward button, an ad button, the frame rate, device-only hints.
 		var ui = Ui("ToolsUI", null).transform;
 		var video = Btn("Video_Coins", ui, null, "+25").gameObject;
@@ -120,6 +133,20 @@ static partial class Scenes
 	/// <summary>The triangles of QUADS quads between the pairs of a row from index FIRST.</summary>
 	static int[] Strip(int first, int quads) => Enumerable.Range(0, quads).Select(k => first + 2 * k)
 		.SelectMany(a => new[] { a, a + 2, a + 1, a + 1, a + 2, a + 3 }).ToArray();
+
+	/// <summary>A slider of whole numbers from 0 to MAX, at VALUE, 300 pixels wide in the middle of the
+	/// screen at height Y.</summary>
+	static void Slide(string name, Transform parent, float y, float max, float value, UnityEngine.Events.UnityAction<float> changed)
+	{
+		var slider = Ui(name, parent, typeof(Slider)).GetComponent<Slider>();
+		var rect = (RectTransform)slider.transform;
+		rect.anchoredPosition = new Vector2(960, y);
+		rect.sizeDelta = new Vector2(300, 80);
+		slider.maxValue = max;
+		slider.value = value;
+		slider.wholeNumbers = true;
+		slider.onValueChanged.AddListener(changed);
+	}
 
 	static GameObject Piece(GameObject go, Mesh mesh, Material material)
 	{

@@ -112,8 +112,10 @@ public class RaceTests
 	{
 		Race("2");
 		var heading = Car(0).transform.forward;
-		Do("send GameManager sethorizontal 1", "wait 0.3");
+		Do("touch 420 200 0.3");
 		Assert.True(Vector3.Angle(heading, Car(0).transform.forward) > 5);
+		Do("wait 0.1");
+		Assert.Equal(0, PlayerCar.horizontalS);
 		Do("send GameManager setvertical -1", "wait 0.1");
 		Assert.Equal(-1, PlayerCar.verticalS);
 		Do("send GameManager setVerticalSlider 2", "wait 0.1");
@@ -125,9 +127,13 @@ public class RaceTests
 	{
 		Race("2");
 		Assert.Equal(1, PlayerCar.verticalS);
-		Gm.setvertical(-1);
-		Do("wait 0.1");
+		Do("wait 1");
+		float speed = Car(0).mySpeed;
+		Do("touch 1500 200 1");
 		Assert.Equal(-1, PlayerCar.verticalS);
+		Assert.True(Car(0).mySpeed < speed);
+		Do("wait 0.1");
+		Assert.Equal(1, PlayerCar.verticalS);
 		Do("send ControlPanel SelectControl true");
 		Assert.True(GameManager.DefaultControls);
 		Assert.True(Shown("DefaultControlsPanel"));
@@ -147,7 +153,7 @@ public class RaceTests
 	public void CheckpointsCountLapsAndPlace()
 	{
 		Race("2");
-		Do("wait 8");
+		Do("wait 4");
 		Assert.Equal(1, Car(1).checkpoint);
 		Assert.Matches(@"^Pos: [1-6]/6$", Text("Position"));
 		Assert.Matches(@"^00:[0-9]{2}:[0-9]{2}$", Text("Timer"));
@@ -197,6 +203,8 @@ public class RaceTests
 	public void ACircuitRaceEndsInTheFinishMenu()
 	{
 		Race("7");
+		// The rivals held back, as nobody steers the player's kart.
+		foreach (var c in GameManager.cars.Where(c => !c.Human)) c.maxSpeed = 20;
 		Assert.True(Until(() => Shown("FinishMenu"), 60));
 		Assert.False(Shown("InGameInterFace"));
 		Assert.Equal("Awesome", Text("T_Final"));
@@ -307,6 +315,9 @@ public class RaceTests
 		Start("2");
 		Do("wait 0.1", "click PauseButton", "click PauseStore", "wait 6");
 		Assert.Equal("store", Scene);
+		Start("2");
+		Do("wait 0.1", "click PauseButton", "click PauseMainMenu", "wait 6");
+		Assert.Equal("menu", Scene);
 	}
 
 	[Fact]
@@ -315,11 +326,24 @@ public class RaceTests
 		Race("2");
 		var car = Car(0);
 		var other = Car(1);
-		other.transform.position = car.transform.position + car.transform.forward * 2.5f;
-		car.GetComponent<Rigidbody>().velocity = car.transform.forward * 10;
-		Do("wait 0.1");
-		Assert.Contains("Hit", Find("Car0").GetComponentInChildren<Animator>().triggers);
-		Assert.True(Pooler.instance.LastPooledObj.activeSelf);
+		var triggers = Find("Car0").GetComponentInChildren<Animator>().triggers;
+		foreach (var c in GameManager.cars.Where(c => c != car)) c.gameObject.SetActive(false);
+		void Bump()
+		{
+			other.gameObject.SetActive(true);
+			other.transform.position = car.transform.position + car.transform.forward * 2.5f;
+			car.GetComponent<Rigidbody>().velocity = car.transform.forward * 10;
+			Do("wait 0.1");
+			other.gameObject.SetActive(false);
+			Assert.True(Pooler.instance.LastPooledObj.activeSelf);
+		}
+		Bump();
+		Assert.Equal(new[] { "Hit" }, triggers);
 		Assert.Equal("Spark(Clone)", Pooler.instance.LastPooledObj.name);
+		// Once the hit clip has ended, a second hit plays and sparks again.
+		Do("wait 2");
+		Assert.False(Pooler.instance.LastPooledObj.activeSelf);
+		Bump();
+		Assert.Equal(new[] { "Hit", "Hit" }, triggers);
 	}
 }

@@ -198,12 +198,35 @@ namespace UnityEngine
 		public void Stop() => playing = false;
 	}
 
+	/// <summary>A clip as its asset holds it: its length and the event at its end.</summary>
+	public class AnimationClip : Object
+	{
+		public float length;
+		public string endEvent;
+	}
+
+	/// <summary>A trigger plays the clip the scene gives it; once the clip's length has passed, its end event
+	/// is sent to the scripts of this object.</summary>
 	public class Animator : Behaviour
 	{
 		public Dictionary<string, float> floats = new Dictionary<string, float>();
 		public List<string> triggers = new List<string>();
+		public Dictionary<string, AnimationClip> clips = new Dictionary<string, AnimationClip>();
+		AnimationClip playing;
+		float endsAt;
 		public void SetFloat(string name, float value) => floats[name] = value;
-		public void SetTrigger(string name) => triggers.Add(name);
+		public void SetTrigger(string name)
+		{
+			triggers.Add(name);
+			if (clips.TryGetValue(name, out var clip)) (playing, endsAt) = (clip, Time.time + clip.length);
+		}
+		void Update()
+		{
+			if (playing == null || Time.time < endsAt) return;
+			var ended = playing;
+			playing = null;
+			gameObject.SendMessage(ended.endEvent);
+		}
 	}
 
 	public class AnimationState

@@ -1,6 +1,7 @@
 // Stand-in for the engine's UI (UnityEngine.UI, UnityEngine.EventSystems, UnityEngine.Events), plain:
 // graphics keep their text, sprite, texture and colour; buttons keep their click listeners, which the
-// player's click command calls; the event system knows the pressed and selected object.
+// player's click command calls; the event system knows the pressed and selected object; event triggers
+// and sliders answer a touch in their box (anchored position ± half the size, in pixels).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,6 +10,17 @@ using UnityEngine.EventSystems;
 namespace UnityEngine.Events
 {
 	public delegate void UnityAction();
+	public delegate void UnityAction<T0>(T0 arg0);
+
+	public class UnityEvent<T0>
+	{
+		readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
+		public void AddListener(UnityAction<T0> call) => listeners.Add(call);
+		public void Invoke(T0 arg0)
+		{
+			foreach (var l in listeners.ToArray()) l(arg0);
+		}
+	}
 
 	public class UnityEvent
 	{
@@ -84,17 +96,34 @@ namespace UnityEngine.UI
 
 	public class InputField : Selectable { }
 
+	/// <summary>Left to right: a touch in its box sets the value where it falls along the box.</summary>
+	public class Slider : Selectable
+	{
+		public float minValue, maxValue = 1, value;
+		public bool wholeNumbers;
+		public Events.UnityEvent<float> onValueChanged = new Events.UnityEvent<float>();
+		void Update()
+		{
+			var r = (RectTransform)transform;
+			if (Input.touchCount == 0 || !IsInteractable() || !GraphicRaycaster.Holds(r, Input.mousePosition)) return;
+			float v = Mathf.Lerp(minValue, maxValue, (Input.mousePosition.x - r.anchoredPosition.x) / r.sizeDelta.x + 0.5f);
+			if (wholeNumbers) v = Mathf.Round(v);
+			if (v != value) onValueChanged.Invoke(value = v);
+		}
+	}
+
 	/// <summary>Hits the graphics below it whose box (anchored position ± half the size, in pixels) holds the point.</summary>
 	public class GraphicRaycaster : Behaviour
 	{
 		public void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList)
 		{
 			foreach (var g in GetComponentsInChildren<Graphic>())
-				if (g.transform is RectTransform r
-					&& Mathf.Abs(eventData.position.x - r.anchoredPosition.x) <= r.sizeDelta.x / 2
-					&& Mathf.Abs(eventData.position.y - r.anchoredPosition.y) <= r.sizeDelta.y / 2)
+				if (g.transform is RectTransform r && Holds(r, eventData.position))
 					resultAppendList.Add(new RaycastResult { gameObject = g.gameObject });
 		}
+
+		internal static bool Holds(RectTransform r, Vector2 p) =>
+			Mathf.Abs(p.x - r.anchoredPosition.x) <= r.sizeDelta.x / 2 && Mathf.Abs(p.y - r.anchoredPosition.y) <= r.sizeDelta.y / 2;
 	}
 }
 
@@ -118,5 +147,31 @@ namespace UnityEngine.EventSystems
 	public struct RaycastResult
 	{
 		public GameObject gameObject;
+	}
+
+	public enum EventTriggerType { PointerDown = 2, PointerUp = 3 }
+
+	/// <summary>Calls its PointerDown entries when a touch goes down in its box, and its PointerUp entries
+	/// when that touch is lifted.</summary>
+	public class EventTrigger : MonoBehaviour
+	{
+		public class Entry
+		{
+			public EventTriggerType eventID;
+			public Events.UnityEvent callback = new Events.UnityEvent();
+		}
+		public List<Entry> triggers = new List<Entry>();
+		bool held;
+
+		void Update()
+		{
+			if (Input.GetMouseButtonDown(0) && UI.GraphicRaycaster.Holds((RectTransform)transform, Input.mousePosition)) Call(held = true);
+			else if (held && Input.touchCount == 0) Call(held = false);
+		}
+
+		void Call(bool down)
+		{
+			foreach (var e in triggers.Where(e => e.eventID == (down ? EventTriggerType.PointerDown : EventTriggerType.PointerUp))) e.callback.Invoke();
+		}
 	}
 }
