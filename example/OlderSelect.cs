@@ -33,7 +33,8 @@ static partial class Scenes
 				required = lb.OpenLevel;
 				b.onClick.AddListener(lb.openLevel);
 			}
-		Ui("UnlockAll", ui, typeof(InputField), typeof(unlockall));
+		var code = Ui("UnlockAll", ui, typeof(InputField)).AddComponent<unlockall>();
+		code.GetComponent<InputField>().onEndEdit.AddListener(code.unlock);
 		var back = Img("LoadingBack", ui);
 		back.color = new Color(1, 1, 1, 0);
 		Img("loadingbar", back.transform);

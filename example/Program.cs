@@ -57,6 +57,13 @@ public static class Player
 				Input.Release();
 				break;
 			case "click": Click(w[1]); break;
+			case "type":
+				if (Control<InputField>(w[1]) is InputField field)
+				{
+					field.text = string.Join(" ", w.Skip(2));
+					InFrame(() => field.onEndEdit.Invoke(field.text));
+				}
+				break;
 			case "send":
 				var target = Engine.Objects.FirstOrDefault(g => g.name == w[1] && g.activeInHierarchy) ?? Engine.Objects.FirstOrDefault(g => g.name == w[1]);
 				if (target == null) Engine.Print("send: no object named " + w[1]);
@@ -69,19 +76,33 @@ public static class Player
 		return true;
 	}
 
+	/// <summary>The active, interactable control of type T named NAME, or null (told).</summary>
+	static T Control<T>(string name) where T : Selectable
+	{
+		var control = Engine.Objects.Where(g => g.name == name && Visible(g)).Select(g => g.GetComponent<T>()).FirstOrDefault(b => b != null);
+		if (control == null || !control.IsInteractable())
+		{
+			Engine.Print(name + " is not an active, interactable " + typeof(T).Name);
+			return null;
+		}
+		return control;
+	}
+
+	/// <summary>Runs one frame, with ACTION as the host's event system after the scripts' Update.</summary>
+	static void InFrame(Action action)
+	{
+		Input.AfterUpdate = () => { Input.AfterUpdate = null; action(); };
+		Run(0);
+	}
+
 	static void Click(string name)
 	{
-		var button = Engine.Objects.Where(g => g.name == name && Visible(g)).Select(g => g.GetComponent<Button>()).FirstOrDefault(b => b != null);
-		if (button == null || !button.IsInteractable())
-		{
-			Engine.Print("click: " + name + " is not an active, interactable button");
-			return;
-		}
+		var button = Control<Button>(name);
+		if (button == null) return;
 		EventSystem.current.currentSelectedGameObject = button.gameObject;
 		EventSystem.current.pointerOverUI = true;
 		Input.Press(button.transform.position);
-		Input.AfterUpdate = () => { Input.AfterUpdate = null; button.onClick.Invoke(); };
-		Run(0);
+		InFrame(button.onClick.Invoke);
 		Input.Release();
 		EventSystem.current.pointerOverUI = false;
 	}

@@ -124,11 +124,13 @@ static partial class Scenes
 		Btn("GoToStore", version.UpdateGamePanel.transform, version.GoToStore, "Update");
 		Btn("ClosePopup", version.UpdateGamePanel.transform, version.ClosePopup, "Later");
 		var cookie = Go("CookieText", null, typeof(GUIText));
+		cookie.transform.position = new Vector3(0.05f, 0.95f, 0);
 		Go("CookieTitle", cookie.transform, typeof(GUIText));
 		var popup = cookie.AddComponent<cookiePopup>();
 		popup.OneTimeOnly = true;
 		popup.buttonTexture = Tx("AcceptButton");
 		popup.background = Go("CookieBackground", null, typeof(GUITexture)).GetComponent<GUITexture>();
+		Go("AnalyticsScreen").AddComponent<AnalyticsScreen>();
 	}
 
 	// ------------------------------------------------------------------ 1: main menu
@@ -237,6 +239,7 @@ static partial class Scenes
 		var lm = LoadingManager();
 		Services(lm);
 		MoreGamesData();
+		Go("AnalyticsScreen").AddComponent<AnalyticsScreen>();
 
 		var gmObject = Go("GameManager");
 		var gm = gmObject.AddComponent<GameManager>();
@@ -435,6 +438,7 @@ static partial class Scenes
 		var lm = LoadingManager();
 		Services(lm);
 		MoreGamesData();
+		Go("AnalyticsScreen").AddComponent<AnalyticsScreen>();
 		var ui = Ui("StoreUI", null).transform;
 		store.rATV = Renderer<MeshRenderer>("KartPreview", null);
 		store.rPlayer = Renderer<SkinnedMeshRenderer>("DriverPreview", null);

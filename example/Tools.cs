@@ -99,8 +99,11 @@ static partial class Scenes
 		Label("KeysHint", ui, "Arrows to steer").gameObject.AddComponent<mobileonly>().mobile = false;
 		var device = Go("Device");
 		device.AddComponent<Never_Sleep>();
-		device.AddComponent<Assign_Font>().F = new Font { name = "KartFont" };
+		device.AddComponent<Assign_Font>().F = KartFont;
 	}
+
+	/// <summary>The one font asset, kept across scene loads as the host keeps one sprite per name.</summary>
+	static readonly Font KartFont = new Font { name = "KartFont" };
 
 	/// <summary>A model as imported: positions, blank uvs, white colours and normals, one sub-mesh
 	/// per index list.</summary>

@@ -69,6 +69,7 @@ public class MenuTests
 		Do("click W1L2", "wait 6");
 		Assert.Equal("Level_1_2", Scene);
 		Assert.True(GameManager.isStarted);
+		Assert.Equal("menu store menu Level_1_2", string.Join(" ", Engine.output.Where(l => l.StartsWith("Analytics: screen ")).Select(l => l[18..])));
 		Start("1", new[] { "World_1_Levels=1" });
 		Do("wait 0.1", "click DirectPlay", "wait 6");
 		Assert.Equal(3, Store.LevelToLoad);

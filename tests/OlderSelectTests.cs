@@ -30,10 +30,10 @@ public class OlderSelectTests
 		Do("wait 0.1");
 		Assert.True(Interactable("W1L1"));
 		Assert.False(Interactable("W1L2"));
-		Do("send UnlockAll unlock open", "wait 0.1");
+		Do("type UnlockAll open");
 		Assert.True(Shown("UnlockAll"));
 		Assert.False(Interactable("W1L2"));
-		Do("send UnlockAll unlock openall", "wait 0.1");
+		Do("type UnlockAll openall", "wait 0.1");
 		Assert.False(Shown("UnlockAll"));
 		Assert.True(Interactable("W1L2") && Interactable("W6L5"));
 		Do("click W1L2", "wait 7.5");

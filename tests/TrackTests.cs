@@ -173,7 +173,7 @@ public class TrackTests
 		Assert.All(Find("InGameInterFace").GetComponentsInChildren<Text>(), t => Assert.Equal("KartFont 17", t.font.name + " " + t.fontSize));
 		Assert.Equal("Loop_1", Find("Music_World_1(Clone)").GetComponent<AudioSource>().clip.name);
 		Do("send GameManager restart", "wait 0.1");
-		Assert.Equal(2, Engine.Objects.Count(g => g.name == "FPS"));
+		Assert.Equal(new[] { 17, 17 }, Engine.Objects.Where(g => g.name == "FPS").Select(g => g.GetComponent<Text>().fontSize));
 		Start("2 tools", null, "GAME_PLATFORM=Android", "GAME_SCREEN=2048x1536@264");
 		Do("wait 0.1");
 		Assert.Equal("1010", Shown("TabletLayout", "PhoneLayout", "TouchHint", "KeysHint"));

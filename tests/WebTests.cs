@@ -54,10 +54,11 @@ public class WebTests
 		Assert.Contains("<b><color=cyan>http://games.example/privacy/</color></b>", Cookie);
 		Assert.All(Cookie.Split('\n'), line => Assert.True(line.Length <= 80 + 30));
 		Assert.True(Cookie.Split('\n').Length > 1);
-		Do("send CookieText OnMouseUp");
-		Assert.Contains("http://games.example/privacy/", Engine.opened);
+		Do("touch 960 400", "touch 100 1000");
+		Assert.Equal(new[] { "http://games.example/privacy/" }, Engine.opened);
 		Do("touch 960 100", "wait 0.1");
 		Assert.Equal(1, Pref("cookieAccepted"));
+		Assert.Single(Engine.opened);
 		Assert.Equal("menu", Scene);
 		Start("0", new[] { "cookieAccepted=1" }, "GAME_WEB=" + Web);
 		Do("wait 0.1");

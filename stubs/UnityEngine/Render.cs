@@ -249,6 +249,15 @@ namespace UnityEngine
 	{
 		public string text = "";
 		public int fontSize;
+
+		/// <summary>The pixels it covers, hanging from its viewport position: a row of fontSize a line and half
+		/// of it a character (rich-text tags take no room).</summary>
+		internal Rect ScreenBox()
+		{
+			var lines = System.Text.RegularExpressions.Regex.Replace(text, "<[^>]*>", "").Split('\n');
+			var p = transform.position;
+			return new Rect(p.x * Screen.width, p.y * Screen.height - lines.Length * fontSize, lines.Max(l => l.Length) * fontSize / 2f, lines.Length * fontSize);
+		}
 	}
 
 	public class GUITexture : Behaviour

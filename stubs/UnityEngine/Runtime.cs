@@ -110,11 +110,13 @@ namespace UnityEngine
 		None = 0, Escape = 27, Space = 32, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276
 	}
 
-	/// <summary>Fed by the player's commands: one touch (and the mouse) at a time, keys over one frame.</summary>
+	/// <summary>Fed by the player's commands: one touch (and the mouse) at a time, keys over one frame. A release
+	/// sends OnMouseUp to the object whose GUIText (seen through an enabled GUILayer) the press went down on.</summary>
 	public static class Input
 	{
 		static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
 		static bool pressed, wasPressed;
+		static GameObject downOn;
 		/// <summary>The host's event system: runs after the scripts' Update in the frame of a click.</summary>
 		public static Action AfterUpdate;
 		public static Vector3 mousePosition { get; private set; }
@@ -140,6 +142,8 @@ namespace UnityEngine
 		{
 			mousePosition = position;
 			pressed = true;
+			downOn = Object.FindObjectsOfType<GUILayer>().Any(l => l.enabled)
+				? Object.FindObjectsOfType<GUIText>().FirstOrDefault(t => t.enabled && t.ScreenBox().Contains(position))?.gameObject : null;
 		}
 		public static void Key(KeyCode key) => keys.Add(key);
 
@@ -148,11 +152,17 @@ namespace UnityEngine
 			wasPressed = pressed;
 			keys.Clear();
 		}
-		public static void Release() => pressed = false;
+		public static void Release()
+		{
+			pressed = wasPressed = false;
+			if (downOn) downOn.SendMessage("OnMouseUp");
+			downOn = null;
+		}
 		internal static void Clear()
 		{
 			keys.Clear();
 			pressed = wasPressed = false;
+			downOn = null;
 			mousePosition = Vector3.zero;
 			AfterUpdate = null;
 		}

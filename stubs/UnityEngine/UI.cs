@@ -1,6 +1,7 @@
 // Stand-in for the engine's UI (UnityEngine.UI, UnityEngine.EventSystems, UnityEngine.Events), plain:
 // graphics keep their text, sprite, texture and colour; buttons keep their click listeners, which the
-// player's click command calls; the event system knows the pressed and selected object.
+// player's click command calls; input fields keep their text and end-edit listeners, which the type command
+// calls; the event system knows the pressed and selected object.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -35,6 +36,18 @@ namespace UnityEngine.Events
 		public void Invoke()
 		{
 			foreach (var l in listeners.ToArray()) l();
+		}
+	}
+
+	public delegate void UnityAction<T0>(T0 arg0);
+
+	public class UnityEvent<T0>
+	{
+		readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
+		public void AddListener(UnityAction<T0> call) => listeners.Add(call);
+		public void Invoke(T0 arg0)
+		{
+			foreach (var l in listeners.ToArray()) l(arg0);
 		}
 	}
 }
@@ -82,7 +95,11 @@ namespace UnityEngine.UI
 		public Events.UnityEvent onClick = new Events.UnityEvent();
 	}
 
-	public class InputField : Selectable { }
+	public class InputField : Selectable
+	{
+		public string text = "";
+		public Events.UnityEvent<string> onEndEdit = new Events.UnityEvent<string>();
+	}
 
 	/// <summary>Hits the graphics below it whose box (anchored position ± half the size, in pixels) holds the point.</summary>
 	public class GraphicRaycaster : Behaviour
