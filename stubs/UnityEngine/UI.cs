@@ -1,7 +1,8 @@
 // Stand-in for the engine's UI (UnityEngine.UI, UnityEngine.EventSystems, UnityEngine.Events), plain:
 // graphics keep their text, sprite, texture and colour; buttons keep their click listeners, which the
-// player's click command calls; the event system knows the pressed and selected object; event triggers
-// and sliders answer a touch in their box (anchored position ± half the size, in pixels).
+// player's click command calls; input fields keep their text and end-edit listeners, which the type command
+// calls; the event system knows the pressed and selected object; event triggers and sliders answer a touch
+// in their box (anchored position ± half the size, in pixels).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -94,7 +95,11 @@ namespace UnityEngine.UI
 		public Events.UnityEvent onClick = new Events.UnityEvent();
 	}
 
-	public class InputField : Selectable { }
+	public class InputField : Selectable
+	{
+		public string text = "";
+		public Events.UnityEvent<string> onEndEdit = new Events.UnityEvent<string>();
+	}
 
 	/// <summary>Left to right: a touch in its box sets the value where it falls along the box.</summary>
 	public class Slider : Selectable
