@@ -160,7 +160,7 @@ public static class Player
 		if (go.GetComponent<Camera>() is Camera cam && go.GetComponent<ImageEffectBase>() && Graphics.material)
 			parts.Add($"cubemap renders {cam.cubemapRenders}, blits {Graphics.blits}, last {Properties(Graphics.material)},");
 		if (go.GetComponent<ParticleSystem>() is ParticleSystem ps) parts.Add(ps.isPlaying ? "particles" : "particles stopped");
-		if (go.GetComponent<Slider>() is Slider slider) parts.Add($"[slider {slider.minValue:0.##}-{slider.maxValue:0.##} at {slider.value:0.##}]");
+		if (go.GetComponent<Slider>() is Slider slider) parts.Add($"[slider 0-{slider.maxValue:0.##} at {slider.value:0.##}]");
 		if (go.GetComponent<Animation>() is Animation anim) parts.AddRange(anim.states.Select(a => $"animation \"{a.Key}\" x{a.Value.speed}"));
 		var off = go.GetComponents<MonoBehaviour>().Where(c => !c.enabled).Select(c => c.GetType().Name).ToArray();
 		if (off.Length > 0) parts.Add("off: " + string.Join(", ", off));

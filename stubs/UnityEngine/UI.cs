@@ -101,17 +101,17 @@ namespace UnityEngine.UI
 		public Events.UnityEvent<string> onEndEdit = new Events.UnityEvent<string>();
 	}
 
-	/// <summary>Left to right: a touch in its box sets the value where it falls along the box.</summary>
+	/// <summary>Left to right from 0: a touch in its box sets the value where it falls along the box.</summary>
 	public class Slider : Selectable
 	{
-		public float minValue, maxValue = 1, value;
+		public float maxValue = 1, value;
 		public bool wholeNumbers;
 		public Events.UnityEvent<float> onValueChanged = new Events.UnityEvent<float>();
 		void Update()
 		{
 			var r = (RectTransform)transform;
 			if (Input.touchCount == 0 || !IsInteractable() || !GraphicRaycaster.Holds(r, Input.mousePosition)) return;
-			float v = Mathf.Lerp(minValue, maxValue, (Input.mousePosition.x - r.anchoredPosition.x) / r.sizeDelta.x + 0.5f);
+			float v = Mathf.Lerp(0, maxValue, (Input.mousePosition.x - r.anchoredPosition.x) / r.sizeDelta.x + 0.5f);
 			if (wholeNumbers) v = Mathf.Round(v);
 			if (v != value) onValueChanged.Invoke(value = v);
 		}
