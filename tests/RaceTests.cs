@@ -9,6 +9,16 @@ public class RaceTests
 	static PlayerCar Car(int i) => Find("Car" + i).GetComponent<PlayerCar>();
 	static GameManager Gm => GameManager.gamemanager;
 
+	/// <summary>The steering and pedal values while a finger rests at X,Y for a tenth of a second; then it is lifted.</summary>
+	static (float, float) Held(float x, float y)
+	{
+		Input.Press(new Vector2(x, y));
+		Do("wait 0.1");
+		var held = (PlayerCar.horizontalS, PlayerCar.verticalS);
+		Input.Release();
+		return held;
+	}
+
 	/// <summary>Starts LEVEL and runs past the countdown.</summary>
 	static void Race(string level, params string[] prefs)
 	{
@@ -100,23 +110,15 @@ public class RaceTests
 		Assert.True(Shown("DefaultControlsPanel"));
 		Do("key Space", "wait 5", "touch 1750 200 2");
 		Assert.True(Car(0).mySpeed > 10);
-		Do("touch 170 200");
-		Assert.Equal(-1, PlayerCar.horizontalS);
-		Assert.Equal(0, PlayerCar.verticalS);
-		Do("touch 420 250");
-		Assert.Equal(1, PlayerCar.horizontalS);
-		Do("touch 800 200");
-		Assert.Equal(0, PlayerCar.horizontalS);
-		Do("touch 1500 200 0.1");
-		Assert.Equal(-1, PlayerCar.verticalS);
+		Assert.Equal((-1, 0), Held(170, 200));
+		Assert.Equal(1, Held(420, 250).Item1);
+		Assert.Equal(0, Held(800, 200).Item1);
+		Assert.Equal(-1, Held(1500, 200).Item2);
 		Assert.Equal("Gear_Reverse", Find("GearBox").GetComponent<Image>().sprite.name);
 		// The box reaches half the width to each side and the whole height above and below.
-		Do("touch 269 200");
-		Assert.Equal(-1, PlayerCar.horizontalS);
-		Do("touch 271 200");
-		Assert.Equal(0, PlayerCar.horizontalS);
-		Do("touch 170 349");
-		Assert.Equal(-1, PlayerCar.horizontalS);
+		Assert.Equal(-1, Held(269, 200).Item1);
+		Assert.Equal(0, Held(271, 200).Item1);
+		Assert.Equal(-1, Held(170, 349).Item1);
 	}
 
 	[Fact]
@@ -128,6 +130,13 @@ public class RaceTests
 		Assert.True(Vector3.Angle(heading, Car(0).transform.forward) > 5);
 		Do("wait 0.1");
 		Assert.Equal(0, PlayerCar.horizontalS);
+		// Brake, then at once SteerLeft: the lifted finger lets go of the brake before the steer.
+		heading = Car(0).transform.forward;
+		Do("touch 1500 200 0.3");
+		float braked = Car(0).mySpeed;
+		Do("touch 170 200 1");
+		Assert.True(Car(0).mySpeed > braked);
+		Assert.True(Vector3.Angle(heading, Car(0).transform.forward) > 5);
 		Do("send GameManager setvertical -1", "wait 0.1");
 		Assert.Equal(-1, PlayerCar.verticalS);
 		Do("send GameManager setVerticalSlider 2", "wait 0.1");
@@ -141,8 +150,8 @@ public class RaceTests
 		Assert.Equal(1, PlayerCar.verticalS);
 		Do("wait 1");
 		float speed = Car(0).mySpeed;
+		Assert.Equal(-1, Held(1500, 200).Item2);
 		Do("touch 1500 200 1");
-		Assert.Equal(-1, PlayerCar.verticalS);
 		Assert.True(Car(0).mySpeed < speed);
 		Do("wait 0.1");
 		Assert.Equal(1, PlayerCar.verticalS);

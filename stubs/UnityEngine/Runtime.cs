@@ -111,7 +111,8 @@ namespace UnityEngine
 	}
 
 	/// <summary>Fed by the player's commands: one touch (and the mouse) at a time, keys over one frame. A release
-	/// sends OnMouseUp to the object whose GUIText (seen through an enabled GUILayer) the press went down on.</summary>
+	/// sends OnMouseUp to the object whose GUIText (seen through an enabled GUILayer) the press went down on,
+	/// and PointerUp to a held event trigger.</summary>
 	public static class Input
 	{
 		static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
@@ -157,6 +158,7 @@ namespace UnityEngine
 			pressed = wasPressed = false;
 			if (downOn) downOn.SendMessage("OnMouseUp");
 			downOn = null;
+			foreach (var trigger in Object.FindObjectsOfType<EventSystems.EventTrigger>()) trigger.Lift();
 		}
 		internal static void Clear()
 		{

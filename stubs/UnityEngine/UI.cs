@@ -157,7 +157,7 @@ namespace UnityEngine.EventSystems
 	public enum EventTriggerType { PointerDown = 2, PointerUp = 3 }
 
 	/// <summary>Calls its PointerDown entries when a touch goes down in its box, and its PointerUp entries
-	/// when that touch is lifted.</summary>
+	/// when that touch is lifted (at the release, as the event system does).</summary>
 	public class EventTrigger : MonoBehaviour
 	{
 		public class Entry
@@ -171,7 +171,11 @@ namespace UnityEngine.EventSystems
 		void Update()
 		{
 			if (Input.GetMouseButtonDown(0) && UI.GraphicRaycaster.Holds((RectTransform)transform, Input.mousePosition)) Call(held = true);
-			else if (held && Input.touchCount == 0) Call(held = false);
+		}
+
+		internal void Lift()
+		{
+			if (held) Call(held = false);
 		}
 
 		void Call(bool down)
