@@ -48,6 +48,7 @@ public class Ad : MonoBehaviour {
                 this.interstitial_Arcade.OnAdOpening += Interstitial_OnAdOpening_Arcade;
                 this.interstitial_Arcade.OnAdClosed  += Interstitial_OnAdClosed_Arcade;
                 this.interstitial_Arcade.OnAdLoaded  += Interstitial_OnAdLoaded_Arcade;
+                this.interstitial_Arcade.OnAdFailedToLoad += Interstitial_OnAdFailedToLoad_Arcade;
 
                 interstitial_Arcade.LoadAd (createAdRequest ());
             }
@@ -75,10 +76,17 @@ public class Ad : MonoBehaviour {
         }
     }
 
+    private void Interstitial_OnAdFailedToLoad_Arcade (object sender, AdFailedToLoadEventArgs e)
+    {
+        interstitial_Arcade.Destroy ();
+        interstitial_Arcade = null;
+    }
+
     private void Interstitial_OnAdClosed_Arcade (object sender, EventArgs e)
     {
         LM.hideBlackScreen();
 
+        interstitial_Arcade.Destroy ();
         interstitial_Arcade = null;
         RequestInterstitial_Arcade ();
     }
@@ -95,6 +103,7 @@ public class Ad : MonoBehaviour {
             interstitial_Arcade.OnAdOpening -= Interstitial_OnAdOpening_Arcade;
             interstitial_Arcade.OnAdClosed  -= Interstitial_OnAdClosed_Arcade;
             interstitial_Arcade.OnAdLoaded  -= Interstitial_OnAdLoaded_Arcade;
+            interstitial_Arcade.OnAdFailedToLoad -= Interstitial_OnAdFailedToLoad_Arcade;
         }
     }
 
@@ -155,6 +164,7 @@ public class Ad : MonoBehaviour {
                     }
 
                     LM.hideBlackScreen();
+                    RequestInterstitial_Arcade ();
                 }
             }
             else

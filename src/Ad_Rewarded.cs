@@ -65,7 +65,7 @@ public class Ad_Rewarded : MonoBehaviour {
 
     public void AdMobRewarded_OnVideoLoaded_Overall (object sender, EventArgs args)
     {
-        
+        FailTry_Overall = false;
     }
 
     public void AdMobRewarded_OnVideoOpen_Overall (object sender, EventArgs args)
@@ -112,6 +112,8 @@ public class Ad_Rewarded : MonoBehaviour {
         {
             Invoke ("GiveReward_DailyRewards", 0.2f);
         }
+        if (Application.platform == RuntimePlatform.Android)
+            return;     // the close event that follows on the device asks for the next video
         rewardBasedVideo_Overall = null;
         isRewardedVideoRequested_Overall = false;
 

@@ -45,6 +45,8 @@ public class CrossPromo : MonoBehaviour
 
         yield return www;
 
+        if (!string.IsNullOrEmpty(www.error))
+            yield break;
         GameObject.Find("PromoImage").GetComponent<RawImage>().texture = www.texture;
         GetComponent<CanvasGroup>().alpha = 1;
     }

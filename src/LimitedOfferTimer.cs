@@ -44,9 +44,9 @@ public class LimitedOfferTimer : MonoBehaviour
         int day = PlayerPrefs.GetInt("Offer" + OfferNumber + "_Day");
 		// DT_End starts at DateTime's default, which is day 1 of month 1 of year 1, so day, month
 		// and year are each added minus one; a stored day of 1 adds no days.
-		DT_End = DT_End.AddDays(day-1);
         DT_End = DT_End.AddMonths(PlayerPrefs.GetInt("Offer" + OfferNumber + "_Month")-1);
         DT_End = DT_End.AddYears(PlayerPrefs.GetInt("Offer" + OfferNumber + "_Year")-1);
+		DT_End = DT_End.AddDays(day-1);
         DT_End = DT_End.AddHours(PlayerPrefs.GetInt("Offer" + OfferNumber + "_Hour"));
         DT_End = DT_End.AddMinutes(PlayerPrefs.GetInt("Offer" + OfferNumber + "_Minute"));
 

@@ -152,6 +152,7 @@ public class MainMenu : MonoBehaviour
 
 	void Set_Levels()
 	{
+		latestLevel = 0;
 		Completed1 = PlayerPrefs.GetInt("World_1_Levels", 0);
 		Completed2 = PlayerPrefs.GetInt("World_2_Levels", -1);
 		Completed3 = PlayerPrefs.GetInt("World_3_Levels", -1);
@@ -376,7 +377,14 @@ public class MainMenu : MonoBehaviour
 		PlayerPrefs.SetInt("Selected_Player_Skin", 0);
 		PlayerPrefs.SetInt("Selected_ATV_Skin", 0);
 		PlayerPrefs.SetInt ("World_1_Levels", 0);
-		PlayerPrefs.SetInt ("World_2_Levels", 0);
+		PlayerPrefs.SetInt ("World_2_Levels", -1);
+		PlayerPrefs.SetInt ("World_3_Levels", -1);
+		PlayerPrefs.SetInt ("World_4_Levels", -1);
+		PlayerPrefs.SetInt ("World_5_Levels", -1);
+		PlayerPrefs.SetInt ("World_6_Levels", PlayerPrefs.GetInt("Level6Purchase", 0) == 1 ? 0 : -1);
+		for ( int w=1; w<=6; w++)
+			for ( int n=1; n<=5; n++)
+				PlayerPrefs.DeleteKey ("World_" + w + n);
 		PlayerPrefs.Save ();
 		Set_Levels();
 	}

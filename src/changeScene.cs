@@ -28,7 +28,7 @@ public class changeScene : MonoBehaviour {
 
 		if (string.IsNullOrEmpty(message.error)) 
 		{
-			if(float.Parse(message.text) > float.Parse(Application.version))
+			if(new System.Version(message.text.Trim()) > new System.Version(Application.version))
 			{
 				UpdateGamePanel.SetActive (true);
 				

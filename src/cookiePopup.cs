@@ -148,6 +148,8 @@ public class cookiePopup : MonoBehaviour
         {
             showText(s.text);
         }
+        else if (s.error == null)
+            Application.LoadLevel(Application.loadedLevel + 1);
 
         if (s.error != null)
         {           
@@ -164,6 +166,8 @@ public class cookiePopup : MonoBehaviour
                 {
                     showText(nc.text);
                 }
+                else if (nc.error == null)
+                    Application.LoadLevel(Application.loadedLevel + 1);
 
                 if (nc.error != null)
                 {

@@ -26,15 +26,27 @@ public class AdTests
 		Assert.Equal(1, Group("VideoForCoins").alpha);
 	}
 
+	static void AdsFail(bool fail) => System.Environment.SetEnvironmentVariable("GAME_ADS_FAIL", fail ? "1" : null);
+
 	[Fact]
 	public void AFailedLoadIsRetriedOnce()
 	{
 		Start("32", null, "GAME_ADS_FAIL=1");
 		Do("wait 2.1");
 		Assert.False(Ad_Rewarded.instance.isRewardedVideoRequested_Overall);
+		AdsFail(false);
 		Do("wait 2");
+		Assert.True(VideoReady);
+		AdsFail(true);
+		Do("click VideoForCoins", "wait 1.1");
 		Assert.False(Ad_Rewarded.instance.isRewardedVideoRequested_Overall);
-		System.Environment.SetEnvironmentVariable("GAME_ADS_FAIL", null);
+		AdsFail(false);
+		Do("wait 2");
+		Assert.True(VideoReady);
+		AdsFail(true);
+		Do("click VideoForCoins", "wait 3.1");
+		Assert.False(Ad_Rewarded.instance.isRewardedVideoRequested_Overall);
+		AdsFail(false);
 		Do("wait 5");
 		Assert.False(Ad_Rewarded.instance.isRewardedVideoRequested_Overall);
 	}
@@ -78,6 +90,13 @@ public class AdTests
 		Assert.True(Until(() => Logged("Ad: interstitial shown"), 8));
 		Assert.False(Shown("Black_Screen"));
 		Assert.Contains("Showing interstitial : Arcade", Text("AdLog"));
+		Start("1", null, "GAME_PLATFORM=Android", "GAME_ADS_FAIL=1");
+		Do("wait 0.1");
+		AdsFail(false);
+		Ad.instance.ShowInterstitial_Ad();
+		Do("wait 0.1");
+		Ad.instance.ShowInterstitial_Ad();
+		Assert.True(Logged("Ad: interstitial shown"));
 		Start("1");
 		RaceByTheStore();
 		Assert.True(Until(() => Logged("Show Interstitial() called : Arcade"), 8));

@@ -144,12 +144,14 @@ public class MenuTests
 	[Fact]
 	public void ResetAndEraseClearProgress()
 	{
-		Start("1", new[] { "World_1_Levels=4", "World_2_Levels=3", "Selected_ATV_Skin=5" });
+		Start("1", new[] { "World_1_Levels=4", "World_2_Levels=3", "World_4_Levels=2", "World_31=1", "Selected_ATV_Skin=5" });
 		Do("wait 0.1", "click ResetData");
 		Assert.Equal(0, Pref("World_1_Levels"));
 		Assert.Equal(0, Pref("Selected_ATV_Skin"));
 		Assert.False(Interactable("W1L2"));
-		Assert.True(Interactable("W2L1"));
+		Assert.False(Interactable("W2L1"));
+		Assert.False(Interactable("W4L1"));
+		Assert.Equal(-999, Pref("World_31"));
 		Do("click Erase", "wait 0.1");
 		Assert.Equal(-999, Pref("World_1_Levels"));
 		Assert.Equal("menu", Scene);

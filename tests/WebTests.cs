@@ -34,6 +34,9 @@ public class WebTests
 		Assert.Contains("https://play.google.com/store/apps/details?id=com.example.kart", Engine.opened);
 		Do("click ClosePopup", "wait 6");
 		Assert.Equal("menu", Scene);
+		Start("0", null, "GAME_WEB=" + CopyOfWeb(d => File.WriteAllText(Path.Combine(d, "updates.example/kart/version.txt"), "1.0.1")));
+		Do("wait 1");
+		Assert.True(Shown("UpdateGamePanel"));
 		Start("0", null, "GAME_WEB=" + Web);
 		Do("wait 1");
 		Assert.False(Shown("UpdateGamePanel"));

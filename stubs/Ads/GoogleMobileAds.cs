@@ -31,11 +31,17 @@ namespace GoogleMobileAds.Api
 	{
 		bool loaded;
 		public event EventHandler<EventArgs> OnAdLoaded, OnAdOpening, OnAdClosed;
+		public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
 		public InterstitialAd(string adUnitId) { }
 		public bool IsLoaded() => loaded;
+		public void Destroy() => loaded = false;
 		public void LoadAd(AdRequest request) => TestAds.Later(() =>
 		{
-			if (TestAds.Fails) return;
+			if (TestAds.Fails)
+			{
+				OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs());
+				return;
+			}
 			loaded = true;
 			OnAdLoaded?.Invoke(this, EventArgs.Empty);
 		});
