@@ -124,11 +124,11 @@ public class ButtonScript : MonoBehaviour {
 
     /// <summary>
     /// Tests a screen position against the scaled box around MyPosition, which reaches half the
-    /// width to each side horizontally.
+    /// width to each side horizontally and half the height vertically.
     /// </summary>
     bool Contains(Vector3 Position) {
-        bool UpSurface = Position.y< MyPosition.y + Area.y ? true: false;
-        bool DownSurface = Position.y > MyPosition.y - Area.y? true : false;
+        bool UpSurface = Position.y< MyPosition.y + Area.y/2 ? true: false;
+        bool DownSurface = Position.y > MyPosition.y - Area.y/2? true : false;
         bool xPositive = Position.x< MyPosition.x + Area.x/2 ? true: false;
         bool xNegative = Position.x > MyPosition.x - Area.x/2 ? true : false;
 

@@ -25,7 +25,7 @@ public class Cronometro : MonoBehaviour
 		float minutos = Mathf.Floor(tiempo/60);
 		float segundos = Mathf.Floor(tiempo-minutos*60);
 		float milisegundos = tiempo*100-(minutos*60*100+segundos*100);
-		milisegundos = Mathf.Round(milisegundos);
+		milisegundos = Mathf.Floor(milisegundos);
 	
 		texto.text = minutos.ToString("00") + ":" + segundos.ToString("00")+":"+milisegundos.ToString("00");
 

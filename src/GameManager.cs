@@ -625,9 +625,9 @@ public class GameManager : MonoBehaviour {
 				string[] celdas = medidas [i].Split (',');
 				if (celdas.Length > 2) {
 					PlayerCar.puntos.Add (new Vector3 (
-						float.Parse (celdas [0].Replace (",", "")),
-						float.Parse (celdas [1].Replace (",", "")),
-						float.Parse (celdas [2].Replace (",", "")))
+						float.Parse (celdas [0].Replace (",", ""), System.Globalization.CultureInfo.InvariantCulture),
+						float.Parse (celdas [1].Replace (",", ""), System.Globalization.CultureInfo.InvariantCulture),
+						float.Parse (celdas [2].Replace (",", ""), System.Globalization.CultureInfo.InvariantCulture))
 					);
 				}
 

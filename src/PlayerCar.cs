@@ -360,8 +360,8 @@ public class PlayerCar : MonoBehaviour {
 		pointv3 = puntos[point] + new Vector3(Random.Range(-3, 3), 0, Random.Range(-3, 3));
 		transform.position = new Vector3 (pointv3.x, pointv3.y + 1, pointv3.z);
 		carRigidbody.velocity = new Vector3 (0, 0, 0);
-		transform.LookAt (puntos [point + 2]);
-		pointv3 = puntos[point+2] + new Vector3(Random.Range(-3,3), 0, Random.Range(-3, 3));
+		transform.LookAt (puntos [(point + 2) % puntos.Count]);
+		pointv3 = puntos[(point+2) % puntos.Count] + new Vector3(Random.Range(-3,3), 0, Random.Range(-3, 3));
 		mySpeed = 0;
 		corriendo = 0;
 		atascado = 0;

@@ -100,4 +100,8 @@ private bool hasfxhi,hasfxmid,hasfxlow;
 			}
 		}
 	}
+
+	void OnDestroy () {
+		Destroy(rt);
+	}
 }

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class colorSet : MonoBehaviour {
 
-    [Range(0, 360)]
+    [Range(0, 255)]
     public float color;
 	float ran;
 	// Use this for initialization

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 
 public class createlevel : MonoBehaviour {
@@ -53,12 +54,12 @@ public class createlevel : MonoBehaviour {
 		if(piezasDelNivel == string.Empty)
 		{
 			TextAsset listadepiezas = Resources.Load(realWorldName + "_Piezas") as TextAsset;
-			list = listadepiezas.text.Split('\n');
+			list = listadepiezas.text.Trim().Split('\n');
 
 		}
 		else
 		{
-			list = piezasDelNivel.Split('\n');    
+			list = piezasDelNivel.Trim().Split('\n');    
 		}
 
 		for (int i = 0; i < list.Length; i++) {
@@ -100,7 +101,7 @@ public class createlevel : MonoBehaviour {
 		{
 			string[] valores = lineas[i].Split(',');
             if(valores.Length>2)
-			    PlayerCar.puntos.Add(new Vector3(float.Parse(valores[0].Replace(",",string.Empty)),float.Parse(valores[1].Replace(",",string.Empty)),float.Parse(valores[2].Replace(",",string.Empty))));
+			    PlayerCar.puntos.Add(new Vector3(float.Parse(valores[0].Replace(",",string.Empty), CultureInfo.InvariantCulture),float.Parse(valores[1].Replace(",",string.Empty), CultureInfo.InvariantCulture),float.Parse(valores[2].Replace(",",string.Empty), CultureInfo.InvariantCulture)));
 		}
 		
 	}

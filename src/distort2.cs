@@ -115,7 +115,10 @@ public class distort2 : MonoBehaviour {
                 vcolors[i].a = mesh.colors[i].a;
 
             if (wait > 1000)
+            {
                 yield return null;
+                wait = 0;
+            }
 
             wait++;
             i++;
@@ -135,7 +138,7 @@ public class distort2 : MonoBehaviour {
         while (i < vertices.Length)
         {
             RaycastHit rh = new RaycastHit();
-            bool hit = Physics.Raycast(transform.TransformPoint(vertices[i] + mesh.normals[i] * 0.001f), -sundir, out rh);
+            bool hit = Physics.Raycast(child.TransformPoint(vertices[i] + mesh.normals[i] * 0.001f), -sundir, out rh);
             if (hit && rh.triangleIndex != -1 && (rh.triangleIndex) * 3 < mesh.triangles.Length)
             {
 
@@ -172,7 +175,10 @@ public class distort2 : MonoBehaviour {
                 vcolors[i].a = mesh.colors[i].a;
 
             if (wait > 1000)
+            {
                 yield return null;
+                wait = 0;
+            }
 
             wait++;
             i++;

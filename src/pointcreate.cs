@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.IO;
+using System.Globalization;
 public class pointcreate : MonoBehaviour {
 	public static Vector3[] puntos;
 	public Transform player;
@@ -49,10 +50,10 @@ public class pointcreate : MonoBehaviour {
 			if (pn == 0)
 			{
 				pn++;
-				sw.Write(string.Empty + pos.x + "," + pos.y + "," + pos.z);
+				sw.Write(string.Empty + pos.x.ToString(CultureInfo.InvariantCulture) + "," + pos.y.ToString(CultureInfo.InvariantCulture) + "," + pos.z.ToString(CultureInfo.InvariantCulture));
 			}
 			else {
-				sw.Write("\n"+ pos.x + "," + pos.y + "," + pos.z);
+				sw.Write("\n"+ pos.x.ToString(CultureInfo.InvariantCulture) + "," + pos.y.ToString(CultureInfo.InvariantCulture) + "," + pos.z.ToString(CultureInfo.InvariantCulture));
 			}
 		}
 
@@ -64,5 +65,10 @@ public class pointcreate : MonoBehaviour {
 		{
 			sw.Close();
 		}
+	}
+
+	void OnDestroy()
+	{
+		OnApplicationQuit();
 	}
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -8,10 +9,11 @@ using static Play;
 
 public class OlderSelectTests
 {
-	/// <summary>Runs TEST in a fresh working folder, as the recorder writes under it; quits and removes it at the end.</summary>
+	/// <summary>Runs TEST in a fresh working folder, as the recorder writes under it; quits, removes it and puts the culture back at the end.</summary>
 	static void InTempFolder(Action test)
 	{
 		var was = Environment.CurrentDirectory;
+		var culture = CultureInfo.CurrentCulture;
 		var dir = Directory.CreateTempSubdirectory("kart-editor").FullName;
 		Environment.CurrentDirectory = dir;
 		try { test(); }
@@ -19,6 +21,7 @@ public class OlderSelectTests
 		{
 			Application.Quit();
 			Environment.CurrentDirectory = was;
+			CultureInfo.CurrentCulture = culture;
 			Directory.Delete(dir, true);
 		}
 	}
@@ -79,12 +82,13 @@ public class OlderSelectTests
 	[Fact]
 	public void RecorderWritesAPointLineEvery50UnitsDriven() => InTempFolder(() =>
 	{
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 		Start("2 editor");
 		Do("key Space", "wait 20");
 		Application.Quit();
 		var lines = File.ReadAllText("Assets/Resources/Level_1_1_Puntos.txt").Split('\n');
 		Assert.True(lines.Length > 5);
-		var points = lines.Select(l => l.Split(',').Select(float.Parse).ToArray()).ToList();
+		var points = lines.Select(l => l.Split(',').Select(v => float.Parse(v, CultureInfo.InvariantCulture)).ToArray()).ToList();
 		Assert.All(points, c => Assert.Equal(3, c.Length));
 		var p = points.Select(c => new Vector3(c[0], c[1], c[2])).ToList();
 		Assert.True(Logged("INIZIALIZADO" + p[0]));

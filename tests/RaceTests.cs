@@ -100,6 +100,11 @@ public class RaceTests
 		car.transform.position = new Vector3(0, 0, 0);
 		Do("wait 1");
 		Assert.True(Vector3.Distance(car.transform.position, PlayerCar.puntos[car.point]) < 40);
+		// Off the road on the lap's last stretch.
+		car.point = PlayerCar.puntos.Count - 2;
+		car.transform.position = Vector3.zero;
+		Do("wait 1");
+		Assert.Empty(Engine.errors);
 	}
 
 	[Fact]
@@ -115,10 +120,10 @@ public class RaceTests
 		Assert.Equal(0, Held(800, 200).Item1);
 		Assert.Equal(-1, Held(1500, 200).Item2);
 		Assert.Equal("Gear_Reverse", Find("GearBox").GetComponent<Image>().sprite.name);
-		// The box reaches half the width to each side and the whole height above and below.
+		// The box reaches half the width and half the height to each side.
 		Assert.Equal(-1, Held(269, 200).Item1);
 		Assert.Equal(0, Held(271, 200).Item1);
-		Assert.Equal(-1, Held(170, 349).Item1);
+		Assert.Equal(0, Held(170, 276).Item1);
 	}
 
 	[Fact]

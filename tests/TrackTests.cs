@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using GARRITIX;
 using UnityEngine;
@@ -21,13 +22,23 @@ public class TrackTests
 		Assert.All(road.colors, c => Assert.Equal(Color.white, c));
 		Assert.Equal(UnityEngine.Rendering.ShadowCastingMode.Off, pieces[0].GetComponent<Renderer>().shadowCastingMode);
 		Assert.Equal("False True True", $"{pieces[0].isTrigger} {pieces[1].convex} {pieces[1].isTrigger}");
+		// A mesh of many vertices is coloured a thousand vertices a frame.
+		var big = new GameObject("Big", typeof(MeshFilter), typeof(MeshRenderer));
+		big.GetComponent<MeshFilter>().sharedMesh = new Mesh { vertices = new Vector3[1500], normals = new Vector3[1500] };
+		big.AddComponent<distort2>();
 		Do("wait 1");
 		Assert.Contains(road.colors, c => c.r < 1);
+		Assert.Equal(1500, big.GetComponent<MeshFilter>().sharedMesh.colors.Length);
 		Do("key Space", "wait 8");
 		var car = Find("Car2").GetComponent<PlayerCar>();
 		car.transform.position = pieces[1].bounds.center;
 		Do("wait 0.05");
 		Assert.True(Vector3.Distance(car.transform.position, PlayerCar.puntos[car.point]) < 6);
+		// Pieces text ending in a newline.
+		var level = Find("World").GetComponent<createlevel>();
+		level.piezasDelNivel += "\n";
+		level.createpiezas();
+		Assert.Equal(6, level.transform.childCount);
 	}
 
 	[Fact]
@@ -38,6 +49,15 @@ public class TrackTests
 		createlevel.getlevelpoints();
 		Assert.Equal(299, PlayerCar.puntos.Count);
 		Assert.Equal(new Vector3(14950, 0, 0), PlayerCar.puntos.Last());
+		// A recorded file's decimal dots read the same where the decimal separator is a comma.
+		var culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		Engine.AddResource("Level_9_8_Puntos", new TextAsset { text = "0,0,0\n12.5,0.25,-3.75\n" });
+		PlayerCar.puntos = null;
+		createlevel.realWorldName = "Level_9_8";
+		createlevel.getlevelpoints();
+		CultureInfo.CurrentCulture = culture;
+		Assert.Equal(new Vector3(12.5f, 0.25f, -3.75f), PlayerCar.puntos.Last());
 	}
 
 	[Fact]
@@ -58,6 +78,7 @@ public class TrackTests
 		var mirrored = new Matrix4x4 { m00 = -2, m11 = 3, m12 = 4, m21 = -4, m22 = 3 };
 		Assert.Equal(-50, mirrored.GetDeterminant());
 		Assert.Equal(new Vector3(2, 5, 5), mirrored.GetScale());
+		Assert.Equal(new Vector3(1, 2, 3), new Matrix4x4 { m10 = 1, m01 = -2, m22 = 3 }.GetScale());
 	}
 
 	[Fact]
