@@ -50,10 +50,10 @@ public class pointcreate : MonoBehaviour {
 			if (pn == 0)
 			{
 				pn++;
-				sw.Write(string.Empty + pos.x.ToString(CultureInfo.InvariantCulture) + "," + pos.y.ToString(CultureInfo.InvariantCulture) + "," + pos.z.ToString(CultureInfo.InvariantCulture));
+				sw.Write(string.Format(CultureInfo.InvariantCulture, "{0},{1},{2}", pos.x, pos.y, pos.z));
 			}
 			else {
-				sw.Write("\n"+ pos.x.ToString(CultureInfo.InvariantCulture) + "," + pos.y.ToString(CultureInfo.InvariantCulture) + "," + pos.z.ToString(CultureInfo.InvariantCulture));
+				sw.Write("\n" + string.Format(CultureInfo.InvariantCulture, "{0},{1},{2}", pos.x, pos.y, pos.z));
 			}
 		}
 
