@@ -21,7 +21,7 @@ public class Assign_Font : MonoBehaviour {
                 {
                     obj.font = F;
                     CurrentSize = obj.fontSize;
-                    CurrentSize = CurrentSize + ( int)(CurrentSize / 4);
+                    CurrentSize = CurrentSize + CurrentSize / 4;
                     obj.fontSize = CurrentSize;
                 }
                 print("Done");

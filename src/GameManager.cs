@@ -84,7 +84,7 @@ public class GameManager : MonoBehaviour {
 		for (int i = 0; i < PlayerCar.puntos.Count; i++) {
 			if(PlayerCar.puntos[i] != new Vector3(0,0,0))
 			{
-				Transform p = Instantiate(puntoT,PlayerCar.puntos[i],new Quaternion()) as Transform;
+				Transform p = Instantiate(puntoT,PlayerCar.puntos[i],new Quaternion());
 				p.GetComponent<punto>().mypunto = i;
 			}
 		
@@ -112,7 +112,7 @@ public class GameManager : MonoBehaviour {
 		}
 
 
-        playerLap = 1; ;
+        playerLap = 1;
 
         if (envType == EnvironmentType.World_1)
             Instantiate(Resources.Load("Music_World_1"));

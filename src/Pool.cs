@@ -36,7 +36,7 @@ public class Pool
             }
         }
 
-        GameObject ob = GameObject.Instantiate(Prefab, Pooler.instance.transform) as GameObject;
+        GameObject ob = GameObject.Instantiate(Prefab, Pooler.instance.transform);
         SpawnedObjs.Add(ob);
         return ob;
     }

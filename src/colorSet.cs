@@ -30,7 +30,7 @@ public class colorSet : MonoBehaviour {
         SkinnedMeshRenderer[] meshfilters = GetComponentsInChildren<SkinnedMeshRenderer>();
         for (int x = 0; x < meshfilters.Length; x++)
         {
-            meshfilters[x].sharedMesh = Instantiate(meshfilters[x].sharedMesh) as Mesh;
+            meshfilters[x].sharedMesh = Instantiate(meshfilters[x].sharedMesh);
 
             Color[] colors = new Color[meshfilters[x].sharedMesh.vertices.Length];
             for (int i = 0; i < meshfilters[x].sharedMesh.vertexCount; i++)

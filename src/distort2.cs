@@ -53,7 +53,7 @@ public class distort2 : MonoBehaviour {
 		mesh.RecalculateBounds ();
 		MeshCollider collider = (MeshCollider) child.gameObject.AddComponent (typeof(MeshCollider));
 
-        if (base.name.Contains("Cube"))
+        if (name.Contains("Cube"))
         {
             collider.convex = true;
             collider.isTrigger = true;
