@@ -77,7 +77,7 @@ public class Store : MonoBehaviour
 
         PlayReady = false;
 
-        Screen.sleepTimeout = -1;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
         Time.timeScale = 1.0f;
 
         BoughtSuperPack = PlayerPrefs.GetInt("SuperPack", 0) == 1 ? true : false;

@@ -19,7 +19,7 @@ public class UI_Manager : MonoBehaviour
         ControlsPopUp = GameObject.Find("ControlPanel");
         ControlsPopUp.SetActive(false);
 
-        Screen.sleepTimeout = -1;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
 
         PauseButton.SetActive(true);
 

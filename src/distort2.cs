@@ -202,8 +202,8 @@ public class distort2 : MonoBehaviour {
         {
             Vector3 v = vertices[i];
             Color pixel = getpixelinterpolado(level, transform.TransformPoint(vertices[i]).x * 7, Mathf.Floor(transform.TransformPoint(vertices[i]).x * 7 / level.width));
-            vertices[i].x += Mathf.Sin(0.0174532925f * (pixel.r * 360)) * v.y * 0.25f;
-            vertices[i].y += Mathf.Cos(0.0174532925f * (pixel.r * 360)) * v.y * 0.25f;
+            vertices[i].x += Mathf.Sin(Mathf.Deg2Rad * (pixel.r * 360)) * v.y * 0.25f;
+            vertices[i].y += Mathf.Cos(Mathf.Deg2Rad * (pixel.r * 360)) * v.y * 0.25f;
             vertices[i].y += intinterpolado(transform.TransformPoint(v).x * 7) * 0.5f;
         }
         mesh.vertices = vertices;
