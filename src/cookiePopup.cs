@@ -111,17 +111,17 @@ public class cookiePopup : MonoBehaviour
 
         if (www.isDone && www.error == null && www.text != null)
         {
-            countryCode = www.text.Substring(www.text.IndexOf("countryCode") + 11 + (2 + 1), 2);
+            countryCode = www.text.Substring(www.text.IndexOf("countryCode") + 11 + 3, 2);
             Debug.Log("CountryCode from IP: " + countryCode);
-            int strIndexStart = www.text.IndexOf("longitude") + 9 + (0 + 1 + 2);
-            int strIndexLength = www.text.IndexOf(',', strIndexStart) - (1);
+            int strIndexStart = www.text.IndexOf("longitude") + 9 + 3;
+            int strIndexLength = www.text.IndexOf(',', strIndexStart) - 1;
             if (!float.TryParse(www.text.Substring(strIndexStart, strIndexLength - strIndexStart),
                 System.Globalization.NumberStyles.Any,
                 System.Globalization.CultureInfo.InvariantCulture, out lng))
                 lng = 0f;
 
-            strIndexStart = www.text.IndexOf("latitude") + 8 + (0 + 1 + 2);
-            strIndexLength = www.text.IndexOf(',', strIndexStart) - (1);
+            strIndexStart = www.text.IndexOf("latitude") + 8 + 3;
+            strIndexLength = www.text.IndexOf(',', strIndexStart) - 1;
             string t = www.text.Substring(strIndexStart, strIndexLength - strIndexStart);
             if (!float.TryParse(t, System.Globalization.NumberStyles.Any,
                 System.Globalization.CultureInfo.InvariantCulture, out lat))
