@@ -165,9 +165,7 @@ public class Ad_Rewarded : MonoBehaviour {
         }
         else
         {
-            var type = string.Empty;
-            Reward reward = new Reward();
-            AdMobRewarded_OnVideoComplete_Overall(type , reward);
+            AdMobRewarded_OnVideoComplete_Overall(string.Empty, new Reward());
         }
     }
 }

@@ -10,7 +10,7 @@ public class UI_Manager : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        GameObject go = Instantiate(Resources.Load("Canvas_MoreGames") as GameObject);
+        Instantiate(Resources.Load("Canvas_MoreGames"));
         if (gameObject.GetComponent<GameManager>() == null)
         {
             Destroy(this);
